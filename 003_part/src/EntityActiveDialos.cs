@@ -1,0 +1,48 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class EntityActiveDialos : MonoBehaviour
+{
+	public int IndexOfDialog;
+
+	public bool IfCheckPoint;
+
+	private GuiHud GUIGet;
+
+	public virtual void Start()
+	{
+		if (!(bool)(UnityEngine.Object)GUIGet)
+		{
+			GUIGet = (GuiHud)GameObject.FindWithTag("HUDGUI").GetComponent(typeof(GuiHud));
+		}
+	}
+
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.tag == "Player")
+		{
+			GUIGet.CurrentDialogIndex = IndexOfDialog;
+			GUIGet.DialogsInGame();
+			// Deactivation is delayed 0.05 seconds so this handler can finish before the object
+			// turns off, which makes the trigger fire only once.
+			StartCoroutine(NoShow());
+			if (IfCheckPoint)
+			{
+				StartCoroutine(GUIGet.ShowSubTitle("CHECK POINT", 2f));
+				((cc)other.collider.GetComponent(typeof(cc))).IniGamePos = transform.position;
+			}
+		}
+	}
+
+	public virtual IEnumerator NoShow()
+	{
+		yield return new WaitForSeconds(0.05f);
+		gameObject.SetActive(false);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+[System.Serializable]
+public class EntityGoToByLife 
+{
+	
+	public Transform PointToGo;
+	public float ChanceByLife;
+	
+}

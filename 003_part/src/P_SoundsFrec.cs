@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[System.Serializable] 
+public class P_SoundsFrec
+{
+	
+	public AudioClip AClip;
+	public float AFrec;
+	private float lastPlayTime;
+	
+	
+	public P_SoundsFrec()
+	{
+		AFrec=2;
+		lastPlayTime =-1;
+	}
+	
+	public virtual void PlaySound(AudioSource ASource)
+	{
+		if(GlobalStatics.IsBGMOn)
+		{
+			// Plays at most once every 1/AFrec seconds, and only while IsBGMOn.
+			if(Time.time > lastPlayTime + 1/AFrec)
+			{
+				ASource.clip=AClip;
+				ASource.PlayOneShot(AClip);
+				lastPlayTime=Time.time;
+			}
+		}
+	}
+	
+	}
