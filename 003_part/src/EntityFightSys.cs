@@ -442,8 +442,8 @@ public class EntityFightSys : MonoBehaviour {
 					if(PlayerAnim.Anim["Charging"].time > 0.36f){
 						Charger = ChargerPrefab;
 						
-						((Charger_C)Charger.GetComponent(typeof(Charger_C))).Life = 5;
-						((Charger_C)Charger.GetComponent(typeof(Charger_C))).MyParent = this.transform;
+						((FadeAndHide)Charger.GetComponent(typeof(FadeAndHide))).Life = 5;
+						((FadeAndHide)Charger.GetComponent(typeof(FadeAndHide))).MyParent = this.transform;
 						Charger.position = ChargerStart.position;
 						Charger.rotation = ChargerStart.rotation;
 						Charger.parent = null;

@@ -376,7 +376,7 @@ public class EntityGetting : MonoBehaviour
                                 //for animations to play correctly
                                 switch (pl.NameMe)
                                 {
-                                    case IAM.SMelralio:
+                                    case IAM.SRodriguez:
                                     {
                                         pl.NewAnimation(true, "Gun-" + ObjName, PlayerAnimationSR[0], AnimSpeed);
                                         pl.NewAnimation(true, "Gun-" + ObjName + "-Idle", PlayerAnimationSR[1], 0.6f);

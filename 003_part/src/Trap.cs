@@ -67,7 +67,7 @@ public class Trap : MonoBehaviour {
 	public void OnTriggerExit ( Collider other  ){
 		if(Explo){
 			if(other.gameObject.tag=="Player"){
-				PlayerCharacter tempObj=(PlayerCharacter)other.GetComponent(typeof(PlayerCharacter));
+				cc tempObj=(cc)other.GetComponent(typeof(cc));
 				tempObj.TempCurrentAnim=AnimPlay;
 				tempObj.IsHitMe=true;
 				tempObj.MyGUI.HealthValue-=Power;

@@ -1757,9 +1757,9 @@ public virtual void PersoRotateAnim ()
 
 public virtual void CameraMovePos (CameraNewPos MyNewCamPos)
 {
-	CameraComp.HeightCam = MyNewCamPos.H;
-	CameraComp.DistanceCam = MyNewCamPos.D;
-	CameraComp.Zoom = MyNewCamPos.Z;
+	CameraComp.HeightCam = MyNewCamPos.Height;
+	CameraComp.DistanceCam = MyNewCamPos.Distance;
+	CameraComp.Zoom = MyNewCamPos.ZOffset;
 }
 
 /// <summary>

@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum EntityType
+{
+	Normal,
+	Armed,
+	Fire,
+	Catch,
+	Boss
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum ExploType
+{
+	OIL_BARREL,
+	GRENADES,
+	TRAPS
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum IAM
+{
+	SRodriguez,
+	Cristina,
+	JoseLuis
+}

@@ -1,0 +1,13 @@
+[System.Serializable]
+public enum ItemType
+{
+	LifeFull,
+	LifeHalf,
+	Power,
+	HiperPower,
+	Medal,
+	Coins,
+	Secret,
+	Weapon,
+	EndLevel
+}

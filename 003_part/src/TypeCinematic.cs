@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum TypeCinematic
+{
+	Simple,
+	Secuence,
+	IMove
+}
