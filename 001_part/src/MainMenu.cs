@@ -142,6 +142,9 @@ public class MainMenu : MonoBehaviour
 
         OnConfirmScreen = false;
 
+        GlobalStatics.LoadProgress();
+        ReadGlobalStatics();
+
         MyText = new UIText("fontMain", "fontMain.png");
         CurrentPanelPos = PanelPos[0];
 
@@ -168,6 +171,32 @@ public class MainMenu : MonoBehaviour
 		CreateToLevelLoadPanel();
 	}
 	
+    /// <summary>
+    /// Fills the menu's fields from the progress, items and options held in GlobalStatics.
+    /// </summary>
+    void ReadGlobalStatics()
+    {
+        bool[][] Medals = {GlobalStatics.RealSecrectIDL1, GlobalStatics.RealSecrectIDL2, GlobalStatics.RealSecrectIDL3,
+            GlobalStatics.RealSecrectIDL4, GlobalStatics.RealSecrectIDL5, GlobalStatics.RealSecrectIDL6,
+            GlobalStatics.RealSecrectIDL7, GlobalStatics.RealSecrectIDL8, GlobalStatics.RealSecrectIDL9};
+        for (int i = 0; i < LevelsStates.Length; i++)
+        {
+            LevelsStates[i].IsDone = GlobalStatics.IsLevelDone[i];
+            LevelsStates[i].CurrentTo = System.Array.FindAll(Medals[i], Medal => Medal).Length;
+        }
+        IhaveGoldenStars = (bool[])GlobalStatics.LevelGoldenStar.Clone();
+        EndPreviousLevel = GlobalStatics.EndLevel;
+        ScoreNum = GlobalStatics.RealScore;
+        LFNum = GlobalStatics.BeginLifeFull;
+        LHNum = GlobalStatics.BeginLifeHalf;
+        PNum = GlobalStatics.BeginPower;
+        ContinuesNum = GlobalStatics.BeginContinues;
+        MasterVolNum = GlobalStatics.MasterVolume;
+        MusicOptionOn = GlobalStatics.IsMusicOn;
+        BGMOptionOn = GlobalStatics.IsBGMOn;
+        VibrationOptionOn = GlobalStatics.IsVibrationOn;
+    }
+
     void FixedUpdate()
     {
         // Escape, Home or Menu quits at once with no confirmation, unlike the Exit Game button
@@ -344,12 +373,14 @@ public class MainMenu : MonoBehaviour
 				SetStatsValues();
 				break;
 			
-			// Wipes every PlayerPrefs key right away, while the level load starts 0.6 s later in
-			// ReallyNewGame. Values already held in this object's fields are not reset.
+			// Wipes every PlayerPrefs key and the progress in memory right away, while the level
+			// load starts 0.6 s later in ReallyNewGame.
 			case "NewGame":
 				StartCoroutine(HideConfirmBox(true, "ok", "No"));
 				StartCoroutine(ReallyNewGame());
 				PlayerPrefs.DeleteAll();
+				GlobalStatics.DeleteProgress();
+				ReadGlobalStatics();
 				
 				IsStartNewGame = true;
 				break;
@@ -1197,6 +1228,18 @@ public class MainMenu : MonoBehaviour
 
     public IEnumerator LoadLevel(string LevelTo)
     {
+        // The level starts with what was bought and the options set here, and they are saved.
+        GlobalStatics.BeginLifeFull = LFNum;
+        GlobalStatics.BeginLifeHalf = LHNum;
+        GlobalStatics.BeginPower = PNum;
+        GlobalStatics.BeginContinues = ContinuesNum;
+        GlobalStatics.RealScore = GlobalStatics.Score = ScoreNum;
+        GlobalStatics.MasterVolume = MasterVolNum;
+        GlobalStatics.IsMusicOn = MusicOptionOn;
+        GlobalStatics.IsBGMOn = BGMOptionOn;
+        GlobalStatics.IsVibrationOn = VibrationOptionOn;
+        GlobalStatics.PlayerDeath = GlobalStatics.Alert = GlobalStatics.EndLevel = false;
+        GlobalStatics.SaveProgress();
 		ConfirmText.hidden = false;
 		ConfirmText.text = "Loading...";
 		ConfirmText.zIndex = -8;

@@ -28,8 +28,7 @@ public class EntityBossVoices : MonoBehaviour
 	{
 		timeToPlay = Random.Range(MinFrecTime,MaxFrecTime);
 		if(VoiceSounds.Length > 0){
-			// The upper bound is exclusive for ints, so the last clip is never chosen.
-			MyIndex = Random.Range(0,VoiceSounds.Length-1);
+			MyIndex = Random.Range(0,VoiceSounds.Length);
 			TempMyIndex = MyIndex;
 		}
 		if(!GUIGet)
@@ -47,7 +46,7 @@ public class EntityBossVoices : MonoBehaviour
 				//Prevent Repeat
 				if(TempMyIndex == MyIndex)
 				{
-					MyIndex = Random.Range(0,VoiceSounds.Length-1);
+					MyIndex = Random.Range(0,VoiceSounds.Length);
 					TempMyIndex = MyIndex;
 				}
 				VoiceTo.AClip = VoiceSounds[MyIndex];

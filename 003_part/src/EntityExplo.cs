@@ -29,7 +29,7 @@ public class EntityExplo : MonoBehaviour
 	private Vector3			SingPos;
 	private Vector3			CraterPos;
 	private Vector3			MainBase;
-	private GameObject[]		BasesPos;
+	private Vector3[]			BasesPos;
 	private bool				IfGenerateGranade;
 	private bool				IfGenerateGranadeImpulse;
 
@@ -51,7 +51,7 @@ public class EntityExplo : MonoBehaviour
 		if(Exp_MainBase)MainBase = Exp_MainBase.transform.localPosition;
 		if(Exp_ShowSing)SingPos = Exp_ShowSing.transform.localPosition;
 		if(Exp_Crater)CraterPos = Exp_Crater.transform.localPosition;
-		if(Exp_Bases.Length > 0)BasesPos = Exp_Bases;
+		if(Exp_Bases.Length > 0)BasesPos = System.Array.ConvertAll(Exp_Bases, Base => Base.transform.localPosition);
 		switch(MyType)
         {
 			// A grenade disables itself 0.5 s after start, so it stays hidden until something
@@ -92,9 +92,7 @@ public class EntityExplo : MonoBehaviour
 			for(int i = 0; i < Exp_Bases.Length; i++)
 			{
 				Exp_Bases[i].SetActive(true);
-				// BasesPos refers to the same objects as Exp_Bases, so this assignment reads back
-				// each object's current position.
-				Exp_Bases[i].transform.localPosition = BasesPos[i].transform.localPosition;
+				Exp_Bases[i].transform.localPosition = BasesPos[i];
 			}
 		}
 		

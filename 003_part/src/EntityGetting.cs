@@ -111,11 +111,12 @@ public class EntityGetting : MonoBehaviour
 							GlobalStatics.SecrectIDL6[MySecretIndex] = true;
 						}
 						break;
-					// Unlike the other levels, this case only greys the pickup and does not copy
-					// the flag into SecrectIDL7.
 					case "Level7":
 						if (GlobalStatics.RealSecrectIDL7[MySecretIndex])
+						{
 							alreadyFound = true;
+							GlobalStatics.SecrectIDL7[MySecretIndex] = true;
+						}
 						break;
 					case "Level8":
 						if (GlobalStatics.RealSecrectIDL8[MySecretIndex])

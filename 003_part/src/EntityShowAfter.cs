@@ -21,7 +21,7 @@ public class EntityShowAfter : MonoBehaviour {
 			if (GUIGet.HealthBossValue < LifeTo) {
 				ObjectToShow.SetActive(true);
 			}else{
-				ObjectToShow.SetActive(true);
+				ObjectToShow.SetActive(false);
 			}
 		}
 	}
@@ -31,7 +31,7 @@ public class EntityShowAfter : MonoBehaviour {
 			if (GUIGet.HealthBossValue < LifeTo) {
 				ObjectToShow.SetActive(true);
 			}else{
-				ObjectToShow.SetActive(true);
+				ObjectToShow.SetActive(false);
 			}
 		}
 	}
