@@ -12,7 +12,7 @@ namespace UnityEngine
     // Driver API (not Unity's): the host and the tests run the frame loop through this class.
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        public const float FrameTime = 0.02f;  // one fixed step a frame, so input read in FixedUpdate is never missed
         public static Action<string> SceneBuilder;
         public static List<string> LoadedLevels = new List<string>();
         public static bool QuitRequested;
@@ -103,6 +103,11 @@ namespace UnityEngine
             foreach (var a in animations.ToArray()) if (a.LiveEnabled) a.Tick(delta);
             foreach (var n in agents.ToArray()) if (n.LiveEnabled) n.Tick(delta);
             Dispatch(Msg.LateUpdate);
+            // No rendering: each enabled camera only tells its scripts that it is about to render.
+            foreach (var cam in cameras.ToArray())
+                if (cam.LiveEnabled)
+                    foreach (var c in cam.go.comps.ToArray())
+                        if (c is MonoBehaviour mb && mb.started && mb.LiveEnabled && mb.Has(Msg.OnPreRender)) mb.Send(Msg.OnPreRender);
 
             Input.EndFrame();
             while (loads.Count > 0)

@@ -341,7 +341,7 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { Engine.Write("Graphics.Blit " + (source ? source.name : "null") + " pass " + pass); }
     }
 
     public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }

@@ -245,7 +245,7 @@ namespace UnityEngine
         }
     }
 
-    internal enum Msg { Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnTriggerEnter, OnTriggerStay, OnTriggerExit, OnControllerColliderHit }
+    internal enum Msg { Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnTriggerEnter, OnTriggerStay, OnTriggerExit, OnControllerColliderHit, OnPreRender }
 
     // Per-class cache of the message methods.
     internal sealed class MsgTable
