@@ -197,6 +197,18 @@ public class MainMenu : MonoBehaviour
         VibrationOptionOn = GlobalStatics.IsVibrationOn;
     }
 
+    /// <summary>
+    /// Hands the options set here to GlobalStatics and saves them with the progress.
+    /// </summary>
+    void SaveOptions()
+    {
+        GlobalStatics.MasterVolume = MasterVolNum;
+        GlobalStatics.IsMusicOn = MusicOptionOn;
+        GlobalStatics.IsBGMOn = BGMOptionOn;
+        GlobalStatics.IsVibrationOn = VibrationOptionOn;
+        GlobalStatics.SaveProgress();
+    }
+
     void FixedUpdate()
     {
         // Escape, Home or Menu quits at once with no confirmation, unlike the Exit Game button
@@ -385,7 +397,9 @@ public class MainMenu : MonoBehaviour
 				IsStartNewGame = true;
 				break;
 			case "Exit":
-                // Saves PlayerPrefs explicitly before quitting so pending writes are not lost.
+                // Saves the options set here, then PlayerPrefs explicitly before quitting so pending
+                // writes are not lost.
+                SaveOptions();
                 PlayerPrefs.Save();
                 Application.Quit();
 				break;
@@ -1234,12 +1248,8 @@ public class MainMenu : MonoBehaviour
         GlobalStatics.BeginPower = PNum;
         GlobalStatics.BeginContinues = ContinuesNum;
         GlobalStatics.RealScore = GlobalStatics.Score = ScoreNum;
-        GlobalStatics.MasterVolume = MasterVolNum;
-        GlobalStatics.IsMusicOn = MusicOptionOn;
-        GlobalStatics.IsBGMOn = BGMOptionOn;
-        GlobalStatics.IsVibrationOn = VibrationOptionOn;
         GlobalStatics.PlayerDeath = GlobalStatics.Alert = GlobalStatics.EndLevel = false;
-        GlobalStatics.SaveProgress();
+        SaveOptions();
 		ConfirmText.hidden = false;
 		ConfirmText.text = "Loading...";
 		ConfirmText.zIndex = -8;
