@@ -30,7 +30,8 @@ public class EntityActiveDialos : MonoBehaviour
 			StartCoroutine(NoShow());
 			if (IfCheckPoint)
 			{
-				StartCoroutine(GUIGet.ShowSubTitle("CHECK POINT", 2f));
+				// Run by the HUD: this object switches off before the subtitle is cleared.
+				GUIGet.StartCoroutine(GUIGet.ShowSubTitle("CHECK POINT", 2f));
 				((cc)other.collider.GetComponent(typeof(cc))).IniGamePos = transform.position;
 			}
 		}
