@@ -44,14 +44,11 @@ public class EntityReveal : MonoBehaviour {
 	{
 		if(UseHidde)
 		{
-		Component[] getTransform;
-		getTransform=null;
-		// GetComponentsInChildren includes this object's own Transform, so the trigger object
-		// itself is deactivated too.
-		getTransform=this.GetComponentsInChildren(typeof(Transform));
-		foreach(Component prefab in getTransform)
+		// The direct children, hidden ones included; the trigger itself stays on, so the player's
+		// exit can show them again.
+		foreach(Transform prefab in transform)
 		{
-		(prefab as Transform).gameObject.SetActive(ShowHide);
+		prefab.gameObject.SetActive(ShowHide);
 		}
 		}
 	}
