@@ -241,12 +241,13 @@ public static class Scenes
 
 	// ---- helpers for building objects ----
 
-	/// <summary>A new object at (x, y, z), local to parent when one is given.</summary>
+	/// <summary>A new object at (x, y, z), local to parent when one is given, turned as its parent.</summary>
 	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
+		go.transform.localRotation = Quaternion.identity;
 		return go;
 	}
 

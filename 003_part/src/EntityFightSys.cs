@@ -226,11 +226,12 @@ public class EntityFightSys : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Boss thresholds are checked in array order. While the boss's life is not below the current
-	/// entry's Ent_ByLife, the index advances by one per call.
+	/// Boss thresholds are checked in array order, from high to low. While the boss's life is above
+	/// the current entry's Ent_ByLife that entry's sequence is used; once it falls to it, the index
+	/// advances by one per call, so the last entry needs a threshold below any life the boss fights at.
 	/// </summary>
 	public virtual void CheckBossAttack(){
-		if(Target.PlayerHealth.Life < BossAttackSys[CheckBossAttackIndex].Ent_ByLife){
+		if(Target.PlayerHealth.Life > BossAttackSys[CheckBossAttackIndex].Ent_ByLife){
 			TempBossAttackIndex = BossAttackSys[CheckBossAttackIndex].Ent_CurrentSecuence;
 			BossAttackIndex = BossAttackSys[CheckBossAttackIndex].Check();
 		}

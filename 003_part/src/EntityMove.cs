@@ -380,6 +380,7 @@ public class EntityMove : MonoBehaviour {
 			// The last point gets no wait: the route loops straight back to the first one.
 			if (Enum_ >= Patrol.Length-1) {
 				Enum_ = 0;
+				IfSetDestination = false;
 			}else if (Time.time > TimeChagePointPatrol + Patrol[Enum_].TimeWaitHere) {
 				Enum_ ++;
 				WaitPatrol = false;
