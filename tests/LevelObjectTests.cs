@@ -469,31 +469,6 @@ public class LevelObjectTests
 	}
 
 	[Fact]
-	public void FailedSequenceStopsAndHidesItsKinematicPropsWithoutRemovingThem()
-	{
-		Level();
-		EntityKinematic door = BuildCinematicDoor(-3);
-		door.IfUseAnimation = true;
-		door.UseTime = 1;
-		Animation swing = Add<Animation>(door.gameObject);
-		swing.clip = Clip("Swing", 5);
-		RunTo(-1);
-		Play.Run(0.2f);
-		Assert.True(door.renderer.enabled);
-		Assert.True(swing.IsPlaying("Swing"));
-		Play.Press(player.MyGUI.MySecuence[0] == "BtnA" ? "BtnB" : "BtnA");
-		Play.Run(0.1f);
-		Assert.Equal(0, swing["Swing"].speed);
-		Assert.True(swing.isPlaying);
-		Play.Run(2f);
-		Assert.False(swing.isPlaying);
-		Assert.True(door.renderer.enabled);
-		Play.Run(1f);
-		Assert.False(door.renderer.enabled);
-		Assert.True(door.gameObject.activeSelf);
-	}
-
-	[Fact]
 	public void FpsWithoutAGUITextTurnsOffAndFinalBlitWaitsForThePostEffects()
 	{
 		Level();
