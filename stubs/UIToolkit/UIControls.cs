@@ -4,7 +4,7 @@ using UnityEngine;
 
 public delegate void UISliderChanged(UISlider sender, float value);
 public delegate void UIToggleButtonChanged(UIToggleButton sender, bool selected);
-public enum UISliderLayout { Horizontal, Vertical }
+public enum UISliderLayout { Horizontal }
 
 // A sprite that takes touches; the toolkit calls touchBegan/touchEnded for the control hit.
 public abstract class UITouchableSprite : UISprite
@@ -111,7 +111,7 @@ public class UISlider : UITouchableSprite
     }
 
     // Setting it from code clamps to 0..1 and does not fire onChange.
-    public float value { get { return _value; } set { _value = Math.Clamp(value, 0f, 1f); } }
+    public float value { set { _value = Math.Clamp(value, 0f, 1f); } }
 
     internal override void touchBegan(Vector2 point)
     {

@@ -8,7 +8,7 @@ using UnityEngine;
 // added, when alignMode changes and when a child's setSize is called.
 public abstract class UIAbstractContainer : UIObject
 {
-    public enum UIContainerAlignMode { Left, Center, Right }
+    public enum UIContainerAlignMode { Left, Center }
 
     public readonly List<UISprite> children = new List<UISprite>();
     protected int spacing;
@@ -18,7 +18,6 @@ public abstract class UIAbstractContainer : UIObject
 
     public UIContainerAlignMode alignMode
     {
-        get { return _alignMode; }
         set { _alignMode = value; layoutChildren(); }
     }
 
@@ -66,7 +65,7 @@ public class UIHorizontalLayout : UIAbstractContainer
 {
     public UIHorizontalLayout(int spacing) : base(spacing) { }
 
-    // Left/Center/Right place children at the top, middle or bottom of the row.
+    // Left/Center place children at the top or middle of the row.
     public override void layoutChildren()
     {
         float tallest = 0f, x = 0f;

@@ -28,7 +28,6 @@ public abstract class UIObject : IPositionable
     // Setting the parent keeps the object where it is on screen (like Transform.parent).
     public UIObject parentUIObject
     {
-        get { return _parent; }
         set
         {
             Vector2 anchor = anchorScreen;
@@ -106,7 +105,7 @@ public class UISprite : UIObject
     public UISprite(string filename, float xPos, float yPos, int depth)
     {
         imageName = filename;
-        Vector2 size = UIToolkit.sizeOfImage(filename);
+        Vector2 size = UIToolkit.defaultImageSize;
         baseWidth = size.x;
         baseHeight = size.y;
         position = new Vector3(xPos, -yPos, 0f);

@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 
 public enum UITextAlignMode { Left, Center, Right }
-public enum UITextVerticalAlignMode { Top, Middle, Bottom }
+public enum UITextVerticalAlignMode { Top, Middle }
 
 // A font; it only makes text instances (no glyph data: sizes are estimated per character).
 public class UIText

@@ -29,19 +29,12 @@ public static class UI
 // (the menus hide and show every piece themselves).
 public class UIToolkit : MonoBehaviour
 {
-    // Image sizes in pixels (no textures here); the host may fill this in. Others get defaultImageSize.
-    public static readonly Dictionary<string, Vector2> imageSizes = new Dictionary<string, Vector2>();
+    // The size in pixels of every image (no textures here).
     public static Vector2 defaultImageSize = new Vector2(64f, 64f);
 
     public readonly List<UIObject> objects = new List<UIObject>();
     readonly List<UIAnimation> animations = new List<UIAnimation>();
     UITouchableSprite touched;
-
-    public static Vector2 sizeOfImage(string filename)
-    {
-        Vector2 size;
-        return filename != null && imageSizes.TryGetValue(filename, out size) ? size : defaultImageSize;
-    }
 
     internal T add<T>(T o) where T : UIObject
     {
@@ -89,8 +82,6 @@ public class UIToolkit : MonoBehaviour
     // ---- Driver API (host and tests) ----
 
     public IEnumerable<UIObject> visibleObjects { get { return objects.Where(o => o.isShown); } }
-
-    public int runningAnimations { get { return animations.Count; } }
 
     // The control a touch at this screen point would hit, or null.
     public UITouchableSprite hitTest(Vector2 point)

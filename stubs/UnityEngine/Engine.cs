@@ -182,7 +182,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -316,13 +315,13 @@ namespace UnityEngine
         internal static double now, fixedNow, real, delta;
         public static float time { get { return (float)now; } }
         public static float deltaTime { get { return (float)delta; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float realtimeSinceStartup { get { return (float)real; } }
         public static float timeScale { get; set; } = 1f;
         internal static void ResetClock() { now = fixedNow = real = delta = 0; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
+    public enum KeyCode { Escape = 27, Home = 278, Menu = 319 }
 
     // Input state set by the host/tests; a Down/Up set between frames is seen during the whole next Step.
     public static class Input

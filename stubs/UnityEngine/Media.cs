@@ -5,13 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 
     // A clip is only a name and a length (set by the scene).
     public class AnimationClip : Object
     {
         public float length { get; set; }
-        public WrapMode wrapMode { get; set; }
+        public WrapMode wrapMode { get; }
     }
 
     public sealed class AnimationState : TrackedReference
@@ -35,7 +35,7 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public bool enabled { get; set; }
 
-        // Loop, PingPong and ClampForever keep counting; Once/Default stop and rewind at the end.
+        // Loop and ClampForever keep counting; Once/Default stop and rewind at the end.
         internal void Advance(float dt)
         {
             time += dt * speed;
@@ -141,9 +141,8 @@ namespace UnityEngine
         double startedAt;
         bool playing;
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
+        public bool loop { get; }
 
         // Playing from Play() until the clip's length has passed (real time); a disabled source does not play.
         public bool isPlaying { get { return playing && clip != null && (loop || Time.real - startedAt < clip.length); } }
@@ -177,7 +176,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
@@ -205,7 +203,7 @@ namespace UnityEngine
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
@@ -239,8 +237,7 @@ namespace UnityEngine
             }
             set { mat = value; own = true; }
         }
-        public Material sharedMaterial { get { return mat; } set { mat = value; own = false; } }
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+        public Material sharedMaterial { set { mat = value; own = false; } }
 
         // World bounds of a unit cube mesh under this transform.
         public Bounds bounds { get { var b = Box.Around(transform, Vector3.zero, Vector3.one * 0.5f, true); return new Bounds(b.center, b.max - b.min); } }
@@ -295,7 +292,6 @@ namespace UnityEngine
 
         public void Play(bool withChildren = true) { foreach (var p in Family(withChildren)) p.isPlaying = true; }
         public void Pause(bool withChildren = true) { foreach (var p in Family(withChildren)) p.isPlaying = false; }
-        public void Stop(bool withChildren = true) { foreach (var p in Family(withChildren)) p.isPlaying = false; }
 
         IEnumerable<ParticleSystem> Family(bool withChildren)
         {
@@ -344,7 +340,7 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { Engine.Write("Graphics.Blit " + (source ? source.name : "null") + " pass " + pass); }
     }
 
-    public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
     public static class Handheld
     {

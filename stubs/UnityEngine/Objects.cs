@@ -51,7 +51,6 @@ namespace UnityEngine
         string goName;
         string goTag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             goName = name ?? "";
@@ -161,7 +160,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go == null ? null : go.tr; } }
         public override string name { get { return go == null ? "" : go.name; } set { if (go != null) go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
@@ -207,7 +206,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Scheduler.Start(this, routine); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-        public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
         public static void print(object message) { Debug.Log(message); }
 
         // Calls a Unity message by name if this script's class has it (any access level, inherited too).
@@ -342,7 +340,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
-        public Vector3 localScale { get { return ls; } set { ls = value; } }
+        public Vector3 localScale { set { ls = value; } }
         public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
         public Vector3 position
@@ -359,7 +357,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return par == null ? ls : Vector3.Scale(par.lossyScale, ls); } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
@@ -376,8 +373,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public void Translate(Vector3 translation) { position += TransformDirection(translation); }
-        public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
         public void LookAt(Vector3 worldPosition)
         {
             var d = worldPosition - position;
@@ -405,8 +400,6 @@ namespace UnityEngine
             }
         }
         public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
-        public int childCount { get { return kids.Count; } }
-        public Transform GetChild(int index) { return kids[index]; }
         internal bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
 
         // Direct children by name; "a/b" walks a path.

@@ -43,7 +43,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Bounds bounds { get { var b = WorldBox(); return new Bounds(b.center, b.max - b.min); } }
         internal Rigidbody attachedRigidbody
         {
             get
@@ -59,22 +58,9 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
+        public Vector3 center { get; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
         internal override Box WorldBox() { return Box.Around(transform, center, size * 0.5f, true); }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
-        internal override Box WorldBox()
-        {
-            var s = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            var c = transform.TransformPoint(center);
-            return new Box(c - new Vector3(r, r, r), c + new Vector3(r, r, r));
-        }
     }
 
     [Flags]
@@ -86,19 +72,16 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     // An upright box of radius x height that never rotates; Move slides along the axes and stops at colliders.
     public class CharacterController : Collider
     {
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float slopeLimit { get; set; } = 45f;
+        public float radius { get; } = 0.5f;
+        public float height { get; } = 2f;
+        public Vector3 center { get; } = Vector3.zero;
+        public float slopeLimit { get; } = 45f;
         public CollisionFlags collisionFlags { get; private set; }
-        public bool isGrounded { get { return (collisionFlags & CollisionFlags.Below) != 0; } }
         internal override Box WorldBox()
         {
             var s = transform.lossyScale;
@@ -174,15 +157,15 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     // Keeps its values; a non-kinematic body drifts by its velocity each fixed step (no gravity, no contacts).
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
+        public float mass { get; } = 1f;
         public Vector3 velocity { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 position { get { return transform.position; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -205,9 +188,9 @@ namespace UnityEngine
         internal Vector3 m_Point, m_Normal;
         internal float m_Distance;
         public Collider collider { get { return m_Collider; } }
-        public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public Vector3 point { get { return m_Point; } }
+        public Vector3 normal { get { return m_Normal; } }
+        public float distance { get { return m_Distance; } }
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
     }
 
@@ -372,8 +355,7 @@ namespace UnityEngine
 
     public enum ObstacleAvoidanceType
     {
-        NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2,
-        GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4
+        NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, HighQualityObstacleAvoidance = 4
     }
 
     // Walks straight (in the horizontal plane) to its destination at `speed`, stopping at `stoppingDistance`.
@@ -384,7 +366,7 @@ namespace UnityEngine
         public float speed { get; set; } = 3.5f;
         public float stoppingDistance { get; set; }
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public Vector3 destination { get { return hasDest ? dest : transform.position; } set { SetDestination(value); } }
+        public Vector3 destination { set { SetDestination(value); } }
 
         public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
         public void Move(Vector3 offset) { if (LiveEnabled) transform.position += offset; }
