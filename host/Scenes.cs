@@ -112,6 +112,7 @@ public static class Scenes
 		gui.DialogCam = Add<Camera>(Obj("DialogCam", hud.transform)).transform;
 		gui.TimeAttack = gui.IfBonusLevel = id == "Bonus";
 		gui.TimeAttackNum = 90;
+		gui.SeePlayerVoices = new[] { "There he is!", "Get him!" };
 
 		GameObject cam = Obj("Main Camera", null, 16, 5, 0);
 		cam.tag = "MainCamera";

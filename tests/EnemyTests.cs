@@ -217,6 +217,7 @@ public class EnemyTests
 		Assert.True(mate.GetComponent<EntityCheckSys>().SeeEnemy && mate.transform.position.z < 35);
 		Assert.False(other.GetComponent<EntityCheckSys>().SeeEnemy);
 		Assert.Equal(40, other.transform.position.z, 3);
+		Assert.True(Hud.SeePlayerVoices.Count(Play.Shows) == 1);
 	}
 
 	[Fact]

@@ -148,6 +148,22 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void APartPushOfTheStickMovesThePlayerInEveryDirection()
+	{
+		foreach (Vector2 push in new[] { new Vector2(30, 0), new Vector2(-30, 0), new Vector2(0, -30), new Vector2(0, 30) })
+		{
+			cc p = Level();
+			Play.Run(0.4f);
+			Vector3 from = p.transform.position;
+			UIJoystick stick = UI.firstToolkit.objects.OfType<UIJoystick>().First();
+			UI.firstToolkit.touchDown(stick.restScreenPoint + push);
+			Play.Run(0.5f);
+			UI.firstToolkit.touchUp();
+			Assert.True(Vector3.Distance(from, p.transform.position) > 1, "push " + push);
+		}
+	}
+
+	[Fact]
 	public void OnlyAFallDeeperThanTheThresholdHurtsAndPlaysAHit()
 	{
 		foreach (float height in new[] { 8f, 20f })
@@ -246,6 +262,25 @@ public class PlayerTests
 		}
 	}
 
+	[Fact]
+	public void AnUltraAsTheFirstBlowHitsTheEnemy()
+	{
+		cc p = Level(enemy: true);
+		p.UltraCombos = new[] { Scenes.Filled(new UltraKeyCombo { ComboName = "Tornado", buttons = new[] { "AB", "BtnB", "BtnB" },
+			AnimClip = Scenes.Clip("Tornado", 1.5f), MakeParticleTime = 0.2f, EndParticleTime = 0.6f, DistMove = 1 }) };
+		Play.Run(1.8f);
+		p.MyGUI.PowerValue = 1;
+		Input.PressButton("BtnA");
+		foreach (string b in new[] { "BtnB", "BtnB", "BtnB" })
+		{
+			Input.PressButton(b);
+			Play.Run(0.1f);
+		}
+		Assert.True(p.UltraComboActive);
+		Play.Run(1);
+		Assert.True(p.MyGUI.HitNum >= 4);
+	}
+
 	// ---- J16 Guns ----
 
 	[Fact]
@@ -268,10 +303,11 @@ public class PlayerTests
 		Assert.True(bullet.transform.position.z > gun.transform.position.z + 0.5f);
 		Assert.True(Within(0.3f, () => gun.BulletShoot == 0));
 		Assert.Equal(2, Engine.AudioLog.Count(l => l == "PlayOneShot Shot"));
+		Play.Run(0.02f);
+		Assert.True(Play.Shows("Pistol 0%"));
 
 		Input.PressButton("BtnA");
 		Play.Run(0.02f);
-		Assert.True(Play.Shows("Pistol 0%"));
 		Assert.True(Within(0.5f, () => Engine.AudioLog.Contains("PlayOneShot Empty")));
 		Assert.True(Within(2, () => { Input.PressButton("BtnA"); Play.Run(0.1f); return !p.IsHaveAGun; }));
 		Assert.Null(gun.transform.parent);

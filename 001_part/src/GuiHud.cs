@@ -1037,11 +1037,11 @@ public class GuiHud : MonoBehaviour
 			}else{
 				BtnBIsPressed 				= false;
 			}
-			// Ceil turns any positive axis value into 1 and any value in (-1, 0] into 0 or -0, so
-			// vertical and horizontal read as steps rather than analog amounts; e.g. 0.3 gives 1
-			// and -0.3 gives 0.
-			JoyVertical						= Mathf.Ceil(leftJoystick.joystickPosition.y);
-			JoyHorizontal					= Mathf.Ceil(leftJoystick.joystickPosition.x);
+			// Rounding away from zero turns any positive axis value into 1 and any negative one
+			// into -1, so vertical and horizontal read as steps rather than analog amounts; e.g.
+			// 0.3 gives 1 and -0.3 gives -1.
+			JoyVertical						= leftJoystick.joystickPosition.y < 0 ? Mathf.Floor(leftJoystick.joystickPosition.y) : Mathf.Ceil(leftJoystick.joystickPosition.y);
+			JoyHorizontal					= leftJoystick.joystickPosition.x < 0 ? Mathf.Floor(leftJoystick.joystickPosition.x) : Mathf.Ceil(leftJoystick.joystickPosition.x);
 		}
 		// IsPlayKinematic is used as an edge flag so GoKinematic starts once per change of
 		// IsKinematic rather than every frame.

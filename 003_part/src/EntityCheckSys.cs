@@ -37,6 +37,11 @@ public class EntityCheckSys : MonoBehaviour
         {
             SeeEnemy = true;
             DistanceVisionOf = DistanceVisionAlert;
+            if (!GlobalStatics.Alert && Target.GUIGet.SeePlayerVoices.Length > 0)
+            {
+                Target.GUIGet.NumPlayEnemiesVoice = Random.Range(0, Target.GUIGet.SeePlayerVoices.Length);
+                Target.GUIGet.IfSeePlayer = true;
+            }
             GlobalStatics.Alert = true;
             GlobalStatics.CurrentAlertGroup = Target.Group;
             GlobalStatics.LostEnemyCount = Time.time;

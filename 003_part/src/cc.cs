@@ -549,6 +549,12 @@ public virtual void FixedUpdate ()
 	
 	MyGUI.HaveGun = IsHaveAGun;
 	
+	if (IsHaveAGun)
+	{
+		MyGUI.CurrentBullet = MyCurrentWeaponComp.BulletShoot ;
+		MyGUI.GunReferer();
+	}
+	
 	GlobalStatics.EndLevel = MyGUI.IsEndingLevel;
 	
 	//OPTIONS
@@ -2144,8 +2150,6 @@ public virtual void AnimPlayer ()
 						{
 							
 							
-							MyGUI.CurrentBullet = MyCurrentWeaponComp.BulletShoot ;
-							MyGUI.GunReferer();
 							
 							CurrentAnimPlayer = GunNameAnim;
 							
@@ -2249,6 +2253,7 @@ public virtual void AnimPlayer ()
 							FullAnimation = true;
 							
 							UltraComboActive = true;
+							TempEnemyTar = EnemyTar;
 							
 							MakeParticleTo = Uc.MakeParticleTime;
 							EndParticleTo = Uc.MakeParticleTime + Uc.EndParticleTime;
