@@ -75,6 +75,41 @@ public class CinematicTests
 	}
 
 	[Fact]
+	public void AfterAFailedSecuenceThePlayerWalksOutAndBackAndCStartsANewOne()
+	{
+		Play.Scene("Chapter01");
+		EntityKinematic prop;
+		TriggerCinematic trigger = Trigger(TypeCinematic.Secuence, out prop);
+		trigger.IfBegginOne = true;
+		GuiHud hud = Player.MyGUI;
+		Play.Run(0.5f);
+		for (int attempt = 0; attempt < 2; attempt++)
+		{
+			Input.SetButton("BtnC", true);
+			Play.Run(0.1f);
+			Input.SetButton("BtnC", false);
+			Assert.True(hud.ShowSecuence && Player.IsCinematic);
+			Assert.Empty(hud.MyCurrentSecuence);
+			if (attempt == 1)
+				break;
+			Play.Press(hud.MySecuence[0] == "BtnA" ? "BtnB" : "BtnA");
+			Play.Run(0.2f);
+			foreach (float h in new[] { -1f, 1f })
+			{
+				Input.SetAxis("Horizontal", h);
+				Play.Run(0.6f);
+			}
+			Input.SetAxis("Horizontal", 0);
+			Play.Run(0.1f);
+			Assert.False(hud.ShowSecuence);
+		}
+		foreach (string button in hud.MySecuence)
+			Play.Press(button);
+		Play.Run(0.5f);
+		Assert.False(trigger.collider.enabled || Player.IsCinematic);
+	}
+
+	[Fact]
 	public void TheCountdownFailsASecuenceLeftUnfinished()
 	{
 		Play.Scene("Chapter01");

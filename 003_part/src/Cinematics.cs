@@ -49,7 +49,13 @@ public class Cinematics : MonoBehaviour
 			IsSecuenceOn = true;
 		}
 		if (WillEndKinematic || FailKinematic)
+		{
+			// A failed run gives the player back his moves, so he can walk out and the trigger
+			// re-arms for another try.
+			if (FailKinematic)
+				PlayerComp.IsCinematic = false;
 			return;
+		}
 		string Press = null;
 		if (Input.GetButtonDown("BtnA") || MyGUI.BtnAIsPressed)
 			Press = "BtnA";
