@@ -215,12 +215,15 @@ public class MenuTests
 	public void ShopBuysWithEnoughPointsRefusesTooFewAndTheNextLevelStartsWithThePurchases()
 	{
 		Play.Scene("MainMenu");
-		GlobalStatics.RealScore = 21000;
+		GlobalStatics.LevelGoldenStar[0] = GlobalStatics.LevelGoldenStar[4] = true;
+		GlobalStatics.RealScore = 29000;
 		SaveAndForget();
 		OpenContinue();
-		Assert.True(Play.Shows("Points: 21000"));
 		Play.Tap("Buy Stuff");
 		Play.Run(0.2f);
+		Play.Tap("ak47");
+		Answer("BuyAk47");
+		Assert.True(Play.Shows("Points: 21000"));
 		Play.Tap("Life Full");
 		Answer("BuyLF");
 		Assert.True(Play.Shows("Points: 13000"));
@@ -247,10 +250,29 @@ public class MenuTests
 		Assert.Equal(1, hud.ContNum);
 		Assert.Equal(1000, hud.ScoreValue);
 		Assert.Equal(1000, GlobalStatics.RealScore);
+
+		// The Life Full used in the level is gone back in the menu; the Ak47 stays bought.
+		hud.HealthValue = 0.5f;
+		Play.Run(1);
+		UI.firstToolkit.tap(UI.firstToolkit.visibleObjects.OfType<UISprite>().First(x => x.imageName == "BtnPauseNormal.png").screenCenter);
+		Play.Run(0.5f);
+		Play.Tap("Life Full");
+		Play.Tap("Options");
+		Play.Tap("Exit Level");
+		UI.firstToolkit.tap(new Vector2(Screen.width / 2 + 50, Screen.height / 2 + 60));
+		Play.Run(1.5f);
+		Assert.Equal(new[] { "Chapter01", "MainMenu" }, Engine.LoadedLevels);
+		OpenContinue();
+		Play.Tap("Buy Stuff");
+		Play.Run(0.2f);
+		Assert.True(Play.Shows("x 0\n\n\n x 0\n\n\n x 0\n\n\n x 1"));
+		Play.Tap("ak47");
+		Play.Run(0.5f);
+		Assert.True(Message("Purchased"));
 	}
 
 	[Fact]
-	public void AWeaponNeedsItsStarsBeforeItsPointsAndOnceBoughtShowsPurchased()
+	public void AWeaponNeedsItsStarsBeforeItsPoints()
 	{
 		// One golden star: the Ak47's 2 stars are asked for, though the points would do.
 		Play.Scene("MainMenu");
@@ -263,20 +285,6 @@ public class MenuTests
 		Play.Tap("ak47");
 		Play.Run(0.5f);
 		Assert.True(Message("You Need 2 Stars to Unlock"));
-
-		Play.Scene("MainMenu");
-		GlobalStatics.LevelGoldenStar[0] = GlobalStatics.LevelGoldenStar[4] = true;
-		GlobalStatics.RealScore = 9000;
-		SaveAndForget();
-		OpenContinue();
-		Play.Tap("Buy Stuff");
-		Play.Run(0.2f);
-		Play.Tap("ak47");
-		Answer("BuyAk47");
-		Assert.True(Play.Shows("Points: 1000"));
-		Play.Tap("ak47");
-		Play.Run(0.5f);
-		Assert.True(Message("Purchased"));
 	}
 
 	[Fact]

@@ -191,6 +191,11 @@ public class MainMenu : MonoBehaviour
         LHNum = GlobalStatics.BeginLifeHalf;
         PNum = GlobalStatics.BeginPower;
         ContinuesNum = GlobalStatics.BeginContinues;
+        GetAk47 = GlobalStatics.ShowGun[0];
+        GetM60 = GlobalStatics.ShowGun[1];
+        GetFlame = GlobalStatics.ShowGun[2];
+        GetVulcan = GlobalStatics.ShowGun[3];
+        GetHiperPunch = GlobalStatics.ShowGun[4];
         MasterVolNum = GlobalStatics.MasterVolume;
         MusicOptionOn = GlobalStatics.IsMusicOn;
         BGMOptionOn = GlobalStatics.IsBGMOn;
@@ -1242,11 +1247,13 @@ public class MainMenu : MonoBehaviour
 
     public IEnumerator LoadLevel(string LevelTo)
     {
-        // The level starts with what was bought and the options set here, and they are saved.
+        // The level starts with what was bought and the options set here, and they are saved; the
+        // weapons bought are kept in memory only.
         GlobalStatics.BeginLifeFull = LFNum;
         GlobalStatics.BeginLifeHalf = LHNum;
         GlobalStatics.BeginPower = PNum;
         GlobalStatics.BeginContinues = ContinuesNum;
+        GlobalStatics.ShowGun = new bool[] { GetAk47, GetM60, GetFlame, GetVulcan, GetHiperPunch };
         GlobalStatics.RealScore = GlobalStatics.Score = ScoreNum;
         GlobalStatics.PlayerDeath = GlobalStatics.Alert = GlobalStatics.EndLevel = false;
         SaveOptions();

@@ -557,6 +557,12 @@ public virtual void FixedUpdate ()
 	
 	GlobalStatics.EndLevel = MyGUI.IsEndingLevel;
 	
+	//ITEMS: what is left of them is what the next level begins with
+	GlobalStatics.BeginLifeFull = MyGUI.LifeFullNum;
+	GlobalStatics.BeginLifeHalf = MyGUI.LifeHalfNum;
+	GlobalStatics.BeginPower = MyGUI.PowerNum;
+	GlobalStatics.BeginContinues = MyGUI.ContNum;
+	
 	//OPTIONS
 	if (GlobalStatics.MasterVolume != MyGUI.MasterVolNum)
 	{
