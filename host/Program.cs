@@ -18,7 +18,7 @@ public static class Program
 	}
 
 	/// <summary>Steps the engine a frame at a time in real time until Application.Quit, or `quit` or end of
-	/// input (after one more frame, so a key given just before still counts).
+	/// input (after one more frame, so a key given just before still counts, then PlayerPrefs are saved).
 	/// Commands run between frames; `wait S` holds the following commands for S seconds of engine time;
 	/// `tap X Y` also touches a screen point (pixels from the top-left), for controls without a label.</summary>
 	static void Run()
@@ -70,7 +70,10 @@ public static class Program
 			Engine.Step();
 			now += Engine.FrameTime;
 			if (quit)
+			{
+				PlayerPrefs.Save();   // as Unity does when the program closes
 				return;
+			}
 			int ahead = (int)(now * 1000 - clock.ElapsedMilliseconds);
 			if (ahead > 0) Thread.Sleep(ahead);
 		}
@@ -86,7 +89,10 @@ public static class Program
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>Prints the scene, the visible texts and controls, the HUD values, the player and the enemies.</summary>
+	static int SoundsShown;
+
+	/// <summary>Prints the scene, the visible texts and controls, the HUD values, the player, the enemies and
+	/// the sounds played since the last show.</summary>
 	static void Show()
 	{
 		Console.WriteLine("scene " + Scenes.Current + " at " + F(Time.time) + " s");
@@ -121,5 +127,7 @@ public static class Program
 			EntityHealth health = en.GetComponent<EntityHealth>();
 			Console.WriteLine("  enemy at " + en.transform.position + " life " + F(health.Life) + " dead " + health.IDeath);
 		}
+		for (; SoundsShown < Engine.AudioLog.Count; SoundsShown++)
+			Console.WriteLine("  sound " + Engine.AudioLog[SoundsShown]);
 	}
 }

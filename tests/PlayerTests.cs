@@ -201,6 +201,18 @@ public class PlayerTests
 		}
 	}
 
+	[Fact]
+	public void WalkingOffTheGroundsSideEdgeThePlayerFalls()
+	{
+		cc p = Level();
+		p.slideOnTaggedObjects = true;
+		Play.Run(0.4f);
+		Input.SetAxis("Vertical", 1);
+		Play.Run(2.5f);
+		Input.SetAxis("Vertical", 0);
+		Assert.True(Math.Abs(p.transform.position.x) > 10.5f && p.transform.position.y < -1, "at " + p.transform.position);
+	}
+
 	// ---- J15 Combos and fighting ----
 
 	[Fact]

@@ -124,6 +124,9 @@ namespace UnityEngine
                 flags |= a != 1 ? CollisionFlags.Sides : d < 0 ? CollisionFlags.Below : CollisionFlags.Above;
                 var point = box.center;
                 point[a] = d > 0 ? box.max[a] : box.min[a];
+                var hitBox = others.Find(kv => kv.Key == hit).Value;   // the contact lies on the collider hit
+                for (int i = 0; i < 3; i++)
+                    if (i != a) point[i] = Math.Min(Math.Max(point[i], hitBox.min[i]), hitBox.max[i]);
                 hits.Add(new ControllerColliderHit { controller = this, collider = hit, point = point, normal = normal });
             }
             transform.position += moved;
