@@ -12,9 +12,9 @@ public class HudTests
 
 	// The game-over and exit prompts keep YES/NO inside one text; GuiHud puts their buttons
 	// 60 px below the screen's centre, 50 px to the left and to the right.
-	const float Left = -50, Right = 50, ButtonsY = 60;
+	internal const float Left = -50, Right = 50, ButtonsY = 60;
 
-	static void TapFromCentre(float x, float y)
+	internal static void TapFromCentre(float x, float y)
 	{
 		UI.firstToolkit.tap(new Vector2(Screen.width / 2 + x, Screen.height / 2 + y));
 		Play.Run(0.02f);
@@ -54,7 +54,7 @@ public class HudTests
 		Input.SetAxis("Horizontal", 0);
 	}
 
-	static void OpenPauseMenu()
+	internal static void OpenPauseMenu()
 	{
 		UI.firstToolkit.tap(Sprite("BtnPauseNormal.png").screenCenter);
 		Play.Run(0.5f);

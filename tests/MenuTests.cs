@@ -254,12 +254,11 @@ public class MenuTests
 		// The Life Full used in the level is gone back in the menu; the Ak47 stays bought.
 		hud.HealthValue = 0.5f;
 		Play.Run(1);
-		UI.firstToolkit.tap(UI.firstToolkit.visibleObjects.OfType<UISprite>().First(x => x.imageName == "BtnPauseNormal.png").screenCenter);
-		Play.Run(0.5f);
+		HudTests.OpenPauseMenu();
 		Play.Tap("Life Full");
 		Play.Tap("Options");
 		Play.Tap("Exit Level");
-		UI.firstToolkit.tap(new Vector2(Screen.width / 2 + 50, Screen.height / 2 + 60));
+		HudTests.TapFromCentre(HudTests.Right, HudTests.ButtonsY);
 		Play.Run(1.5f);
 		Assert.Equal(new[] { "Chapter01", "MainMenu" }, Engine.LoadedLevels);
 		OpenContinue();

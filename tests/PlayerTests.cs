@@ -55,6 +55,13 @@ public class PlayerTests
 		return item;
 	}
 
+	// An ultra combo for those presses; it needs 0.9 of the power bar, its default.
+	static UltraKeyCombo Tornado(params string[] buttons)
+	{
+		return Scenes.Filled(new UltraKeyCombo { ComboName = "Tornado", buttons = buttons,
+			AnimClip = Scenes.Clip("Tornado", 1.5f), MakeParticleTime = 0.2f, EndParticleTime = 0.6f, DistMove = 1 });
+	}
+
 	// A pistol lying on the ground with its pickup trigger, and a pool of four bullets.
 	static EntityPlayerShoot Gun(float z, int ammo)
 	{
@@ -259,8 +266,7 @@ public class PlayerTests
 		foreach (float power in new[] { 0.5f, 1 })
 		{
 			cc p = Level();
-			p.UltraCombos = new[] { Scenes.Filled(new UltraKeyCombo { ComboName = "Tornado", buttons = new[] { "BtnA", "BtnB", "BtnA" },
-				AnimClip = Scenes.Clip("Tornado", 1.5f), MakeParticleTime = 0.2f, EndParticleTime = 0.6f, DistMove = 1 }) };
+			p.UltraCombos = new[] { Tornado("BtnA", "BtnB", "BtnA") };
 			Play.Run(0.4f);
 			p.MyGUI.PowerValue = power;
 			foreach (string b in p.UltraCombos[0].buttons)
@@ -278,8 +284,7 @@ public class PlayerTests
 	public void AnUltraAsTheFirstBlowHitsTheEnemy()
 	{
 		cc p = Level(enemy: true);
-		p.UltraCombos = new[] { Scenes.Filled(new UltraKeyCombo { ComboName = "Tornado", buttons = new[] { "AB", "BtnB", "BtnB" },
-			AnimClip = Scenes.Clip("Tornado", 1.5f), MakeParticleTime = 0.2f, EndParticleTime = 0.6f, DistMove = 1 }) };
+		p.UltraCombos = new[] { Tornado("AB", "BtnB", "BtnB") };
 		Play.Run(1.8f);
 		p.MyGUI.PowerValue = 1;
 		Input.PressButton("BtnA");
