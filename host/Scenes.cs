@@ -186,7 +186,7 @@ public static class Scenes
 		fight.MinDistAttack = 3;
 		fight.MinDistToMe = 1;
 		fight.TimeChangeAttack = 2;
-		fight.HitForce = 1;
+		fight.HitForce = 5;
 		fight.HitPos = Obj("HitPos", enSkin.transform, 0, 0.5f, 1);
 		fight.HitParticle = Fx("HitParticle", en.transform);
 		fight.HitImpactSound.ASource = enVoice;

@@ -173,7 +173,7 @@ public class EnemyTests
 
 		Play.Run(2.7f);
 		Assert.InRange(en.transform.position.z, 2.5f, 3.1f);
-		Assert.True(Hud.HealthValue < 1 && Player.IsHitMe);
+		Assert.True(Hud.HealthValue == 0.9f && Player.IsHitMe);   // one blow of 5 in one 0.02 s frame
 		Assert.False(move.ObjAppearAfterDeath[0].activeSelf);
 		float before = 0;
 		Assert.True(Until(4, () => { before = Hud.HealthValue; return health.IDeath; }, "BtnA"));
@@ -181,7 +181,9 @@ public class EnemyTests
 		Assert.True(GlobalStatics.Score == 100 && Hud.DefeatedEnemies == 1);
 		Assert.Equal(before + 0.035f, Hud.HealthValue, 4);
 		Assert.True(move.ObjAppearAfterDeath[0].activeSelf);
+		Material dead = move.EntityRender.sharedMaterial;
 		Play.Run(2.1f);
+		Assert.Same(dead, move.EntityRender.sharedMaterial);
 		Assert.True(Play.Shows("Rodriguez\n\nOne down.") && Hud.PauseGame);
 		Play.Run(3);
 		Assert.False(en.activeSelf);
@@ -204,6 +206,16 @@ public class EnemyTests
 		Assert.True(move.WaitPatrol);
 		Assert.InRange(en.transform.position.z, 15.5f, 16);
 		Assert.False(en.GetComponent<EntityCheckSys>().SeeEnemy);
+
+		// Seen on its way to P1, it chases the player, who hides in a hut behind it; once it has lost
+		// him it walks on to P1.
+		Until(2, () => !move.WaitPatrol);
+		Play.Run(0.3f);
+		Player.transform.position = en.transform.position + new Vector3(0, 0, 3);
+		Assert.True(Until(1, () => en.GetComponent<EntityCheckSys>().SeeEnemy));
+		Player.transform.position = en.transform.position - new Vector3(0, 0, 8);
+		Scenes.Box(Scenes.Obj("Hut", null, 0, 1, Player.transform.position.z), new Vector3(3, 3, 3), false);
+		Assert.True(Until(8, () => !en.GetComponent<EntityCheckSys>().SeeEnemy && en.transform.position.z > 19));
 	}
 
 	[Fact]
@@ -234,8 +246,14 @@ public class EnemyTests
 		en = Level();
 		var anim = en.GetComponent<EntityAnimSys>();
 		Play.Run(2);
-		Assert.True(Until(3, () => anim.PlayerHurt, "BtnB"));
-		Assert.True(anim.WillFallDown && en.GetComponent<EntityHealth>().Life < 1);
+		// The kick reaches the enemy only past its hurt point (0.3 s), and fells it at once.
+		Vector3 close = en.transform.position;
+		en.transform.position += new Vector3(0, 0, 3);
+		Input.PressButton("BtnB");
+		Assert.True(Until(1, () => Player.TempAnimationFight >= 0.3f));
+		en.transform.position = close;
+		Assert.True(Until(0.1f, () => anim.PlayerHurt || anim.SimpleHurt));
+		Assert.True(anim.PlayerHurt && !anim.SimpleHurt && anim.WillFallDown && en.GetComponent<EntityHealth>().Life < 1);
 		Play.Run(0.7f);
 		Assert.True(en.GetComponent<EntityHealth>().IOnFloor && anim.ImpactOnFloor.isPlaying);
 		Play.Run(2.5f);
@@ -375,7 +393,10 @@ public class EnemyTests
 		Play.Run(0.1f);
 		Assert.True(GlobalStatics.Score == 500 && Hud.DefeatedEnemies == 1 && Hud.TimeAttackNum == 120);
 		Assert.Equal(before + 0.05f, Hud.HealthValue, 4);
-		Play.Run(5);
+		Material dead = human.EntityRender.sharedMaterial;
+		Play.Run(1);
+		Assert.Same(dead, human.EntityRender.sharedMaterial);
+		Play.Run(4);
 		Assert.False(human.gameObject.activeSelf);
 	}
 
@@ -423,6 +444,7 @@ public class EnemyTests
 		Assert.False(grenade.IsExplo);
 		Play.Run(0.4f);
 		Assert.True(grenade.IsExplo && grenade.Exp_Crater.activeSelf);
+		Assert.Equal(grenade.Exp_MainBase.transform.position + new Vector3(0, 2 + grenade.ExploPosY, 0), grenade.Exp_Explosion.transform.position);
 		Input.SetAxis("Horizontal", -1);
 		Assert.True(Until(3, () => !grenade.gameObject.activeSelf));
 		Input.SetAxis("Horizontal", 0);

@@ -99,6 +99,7 @@ public class HudTests
 		Play.Tap("Life Full");
 		Assert.Equal(0.9f, Hud.HealthValue, 3);
 		Assert.True(ShowsText("70% Energy\n\nx 00\n\nEmpty"));
+		Assert.True(ShowsText("Medals\n\nx 0 / 5"));
 		Play.Tap("Life Half");
 		Assert.Equal(1.2f, Hud.HealthValue, 3);
 		Play.Tap("Power");
@@ -256,6 +257,7 @@ public class HudTests
 		Assert.True(GlobalStatics.LevelGoldenStar[0]);
 		Play.Tap("Next Level");
 		Play.Run(1.5f);
+		Assert.Equal(new[] { "Bonus" }, Engine.LoadedLevels);
 		Assert.Equal("Bonus", Scenes.Current);
 	}
 
@@ -290,7 +292,7 @@ public class HudTests
 		Assert.True(Play.Shows("Points:\n\nContinues:\n\nTime:\n\nHighest Hit:\n\nDefeated Enemies:"));
 		Play.Tap("Next Level");
 		Play.Run(1.5f);
-		Assert.Equal("FinalGame", Scenes.Current);
+		Assert.Equal(new[] { "FinalGame" }, Engine.LoadedLevels);
 	}
 
 	static DialogueGroup Lines(params (int who, string line)[] lines)

@@ -275,8 +275,8 @@ public class LevelObjectTests
 		Assert.False(later[0].activeSelf || later[1].activeSelf || mag.gameObject.activeSelf || door.renderer.enabled);
 		Play.Run(0.4f);
 		Assert.False(smoke.activeSelf);
-		Assert.Same(glass.ToMaterial, wall.material);
-		Assert.Equal(0.2f, wall.material.color.a, 3);
+		Assert.Same(glass.ToMaterial, wall.sharedMaterial);   // one copy, not a new one each frame
+		Assert.Equal(0.2f, wall.sharedMaterial.color.a, 3);
 		// As a reloading enemy drops its magazine.
 		mag.Life = 1;
 		mag.MyParent = gun;
@@ -301,8 +301,8 @@ public class LevelObjectTests
 
 		foreach (string btn in player.MyGUI.MySecuence) Play.Press(btn);
 		Play.Run(1.1f);
-		Assert.Equal("Dissolve", door.renderer.material.name);
-		Assert.Equal(0.5f, door.renderer.material.color.a, 3);
+		Assert.Equal("Dissolve (Instance)", door.renderer.sharedMaterial.name);
+		Assert.Equal(0.5f, door.renderer.sharedMaterial.color.a, 3);
 		Assert.True(door.gameObject.activeSelf);
 		Play.Run(2f);
 		Assert.False(door.gameObject.activeSelf);

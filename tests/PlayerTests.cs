@@ -331,7 +331,7 @@ public class PlayerTests
 		Assert.False(Play.Shows("Pistol 0%"));
 		Assert.Equal(2, Engine.AudioLog.Count(l => l == "PlayOneShot Shot"));
 		Play.Run(3.2f);
-		Assert.Equal("Dissolve", gun.GunRenderer.material.name);
+		Assert.Equal("Dissolve (Instance)", gun.GunRenderer.sharedMaterial.name);
 	}
 
 	[Fact]

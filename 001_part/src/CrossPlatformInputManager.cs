@@ -42,7 +42,7 @@ public class IntroGame : MonoBehaviour{
 
     }
 
-    void FixedUpdate(){
+    void Update(){
         if(Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Home) || Input.GetKeyUp(KeyCode.Menu)){
             Application.Quit();
         }
@@ -75,9 +75,9 @@ public class IntroGame : MonoBehaviour{
         Color MyColor = Color.gray;
         for (float t = 0.0f; t < 1.0f; t += Time.deltaTime * Speed )
 		{
-            // Once the last splash is reached, running fades stop so they cannot overwrite the
+            // Once the last splash is reached, running fade-ins stop so they cannot overwrite the
             // final fade-out.
-            if(IsTheLast){break;}
+            if(IsTheLast && End > Ini){break;}
 			float Alpha = Mathf.InverseLerp(Ini, End, t);
 			MyColor.a = Alpha;
 			myGUITexture.color = MyColor;

@@ -236,7 +236,7 @@ public class GuiHud : MonoBehaviour
 		CreateDialoguePanel();
 	}
 
-	void FixedUpdate ()
+	void LateUpdate ()
 	{
 		if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Home))
 		{
@@ -523,10 +523,12 @@ public class GuiHud : MonoBehaviour
 		StatsInfoTxt.text 			= "Points:\n\n";
 		StatsResultsTxt.text 		= string.Format("{0:0}\n\n", ScoreValue);
 		transform.root.audio.PlayOneShot(CounterSound);
-		// Bonus levels show only points. Each extra handler is added to NextLevelBtn next to the
-		// ExitGameBtn added at creation, so both run on a tap.
+		// Bonus levels show only points. An extra handler takes the place on NextLevelBtn of the
+		// ExitGameBtn added at creation.
 		if (!IfBonusLevel)
 		{
+			if (RealEndGameFull || ContUsed < 1)
+				NextLevelBtn.onTouchDown -= this.ExitGameBtn;
 			if (RealEndGameFull)
 				NextLevelBtn.onTouchDown += this.ExitGameBtnEndFullGame;
 			else
@@ -718,7 +720,7 @@ public class GuiHud : MonoBehaviour
 		Menu_ItemCreate();
 		Menu_ComboCreate();
 		// The options panel is built 0.4 s later, after Start has returned, so its controls are
-		// null until then.
+		// null until then and AppearCurrentMenu leaves it alone.
 		StartCoroutine (CreateOptionsPanelOk());
 	}
 
@@ -791,7 +793,7 @@ public class GuiHud : MonoBehaviour
 			{
 				if (PowerNum > 0)
 				{
-					if (PowerValue >= 0.999f)
+					if (PowerValue >= 0.999f && StaminaValue >= 0.999f)
 					{	
 						PowerValue			= 1f;
 						StaminaValue		= 1f;
@@ -1669,6 +1671,8 @@ public class GuiHud : MonoBehaviour
 	/// </summary>
 	void AppearCurrentMenu(string MyCurrentPanel, bool Show)
 	{
+		if (MyCurrentPanel == "Options" && VolumeSlider == null)
+			return;
 		if (Show)
 		{
 			switch(MyCurrentPanel)
@@ -1779,7 +1783,7 @@ public class GuiHud : MonoBehaviour
 				SetItemData(3, ContNum, "Continues\n\nx {0:00}", string.Empty, string.Empty, false);
 				break;
 		case "S":
-				SetItemData(4, SecretNum, "Medals\n\nx {0:0} / 4", string.Empty, string.Empty, false);
+				SetItemData(4, SecretNum, "Medals\n\nx {0:0} / 5", string.Empty, string.Empty, false);
 				break;
 		}
 	}
@@ -1814,7 +1818,7 @@ public class GuiHud : MonoBehaviour
 		SetItemData(1, LifeHalfNum, "30% Energy\n\nx {0:00}\n\n", "Malteada.png", "MalteadaDisabled.png", true);
 		SetItemData(2, PowerNum, "300% Power\n\nx {0:00}\n\n", "Power.png", "PowerDisabled.png", true);
 		SetItemData(3, ContNum, "Continues\n\nx {0:00}", string.Empty, string.Empty, false);
-		SetItemData(4, SecretNum, "Medals\n\nx {0:0} / 4", string.Empty, string.Empty, false);
+		SetItemData(4, SecretNum, "Medals\n\nx {0:0} / 5", string.Empty, string.Empty, false);
 		if (HaveGun)
 		{
 			// IniBullet of zero throws a divide error; integer math truncates, e.g. 7 of 30 shows
@@ -1897,8 +1901,8 @@ public class GuiHud : MonoBehaviour
 	public void ShowGun(bool Hidde)
 	{
 		HaveGunText.hidden			= Hidde;
-		// The parameter name is inverted: true both hides the text and sets HaveGun true.
-		HaveGun						= Hidde;
+		// True hides the text and clears HaveGun.
+		HaveGun						= !Hidde;
 	}
 
 	public void GunReferer()

@@ -214,11 +214,10 @@ public class MainMenu : MonoBehaviour
         GlobalStatics.SaveProgress();
     }
 
-    void FixedUpdate()
+    void LateUpdate()
     {
         // Escape, Home or Menu quits at once with no confirmation, unlike the Exit Game button
-        // which asks first. The check runs in FixedUpdate, so a key-up that lands between physics
-        // steps can be missed or seen late.
+        // which asks first. The check runs each frame, as key-ups last one frame.
         if (Input.GetKeyUp(KeyCode.Escape) || Input.GetKeyUp(KeyCode.Home) || Input.GetKeyUp(KeyCode.Menu))
         {
             Application.Quit();

@@ -92,9 +92,9 @@ public class EntityAnimSys : MonoBehaviour
 						// point plus 0.1 seconds of slack.
 						if(Comp.TempAnimationFight < PHitM.Ent_AnimEndHurt+0.1f)
 						{
+							WillFallDown = PHitM.Ent_WillFallDown;
 							StartCoroutine(HitMe(Comp,PHitM.Ent_AnimName,PHitM.Ent_AnimEndHurt));
 							TypeAnimTo = PHitM.Ent_AnimName;
-							WillFallDown = PHitM.Ent_WillFallDown;
 							// FlyTime is the clip time up to which the entity is pushed back, for
 							// example 0.4 hurt point plus 0.3 fly distance gives 0.7.
 							FlyTime = PHitM.Ent_AnimEndHurt+PHitM.Ent_AnimFlyAwayDist;
@@ -153,9 +153,9 @@ public class EntityAnimSys : MonoBehaviour
 						
 						if(Comp.TempAnimationFight < PHitM.Ent_AnimEndHurt+0.1f)
 						{
+							WillFallDown = PHitM.Ent_WillFallDown;
 							StartCoroutine(HitMe(Comp,PHitM.Ent_AnimName,PHitM.Ent_AnimEndHurt));
 							TypeAnimTo = PHitM.Ent_AnimName;
-							WillFallDown = PHitM.Ent_WillFallDown;
 							FlyTime = PHitM.Ent_AnimEndHurt+PHitM.Ent_AnimFlyAwayDist;
 							EntityComp.TimeToRecoverOutOfCam = Time.time;
 						}

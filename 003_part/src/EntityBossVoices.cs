@@ -44,11 +44,11 @@ public class EntityBossVoices : MonoBehaviour
 			if(Time.time > timeLastPlay + timeToPlay)
 			{
 				//Prevent Repeat
-				if(TempMyIndex == MyIndex)
+				while(TempMyIndex == MyIndex && VoiceSounds.Length > 1)
 				{
 					MyIndex = Random.Range(0,VoiceSounds.Length);
-					TempMyIndex = MyIndex;
 				}
+				TempMyIndex = MyIndex;
 				VoiceTo.AClip = VoiceSounds[MyIndex];
 				VoiceTo.PlaySound(audio);
 				StartCoroutine(GUIGet.ShowSubTitle(VoiceSubtitles[MyIndex],1.5f));

@@ -291,12 +291,13 @@ public class EntityBoxLife : MonoBehaviour {
 				MyAnimSkin.enabled = true;
 				if(IDeath){
 				
-					// Swapping the material happens once; later frames see DeadMaterial already
-					// set and skip the sound and bar change.
+					// Swapping the material happens once: DeadMaterial then names the renderer's own
+					// copy, so later frames see it already set and skip the sound and bar change.
 					if(EntityRender.renderer.material != DeadMaterial){
 						EntityRender.renderer.material = DeadMaterial;
+						DeadMaterial = EntityRender.renderer.material;
 						if(GlobalStatics.IsBGMOn)DeathSound.PlaySound(audio);
-						GUIGet.HiddeBossBar = false;
+						if(ShowBossBar)GUIGet.HiddeBossBar = false;
 					}
 						
 					if((GetComponent(typeof(EntityShadow)) as EntityShadow).Shadow.gameObject.activeInHierarchy){

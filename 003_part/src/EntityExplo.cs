@@ -125,10 +125,9 @@ public class EntityExplo : MonoBehaviour
 	public virtual IEnumerator  ExploNow()
     {
         IsExplo = true;
-        // The effect is placed from the crater's old position, before the crater moves under the
-        // main body.
-        Exp_Explosion.transform.position = Exp_Crater.transform.position  +  new Vector3(0, ExploPosY, 0); ;
+        // The crater moves under the main body, where it blows, and the effect is placed from it.
         Exp_Crater.transform.position = Exp_MainBase.transform.position + new Vector3(0, 2, 0);
+        Exp_Explosion.transform.position = Exp_Crater.transform.position  +  new Vector3(0, ExploPosY, 0); ;
         // The crater and effect show only after 0.2 s, while IsExplo is already set at the start
         // of this method.
         yield return new WaitForSeconds(0.2f);

@@ -282,7 +282,6 @@ public class EntityFightSys : MonoBehaviour {
 			if(To.IDown){
 				CurrentAttackAnim = "FightDown";
 				// A downed player gets the "FightDown" clip with two hits at the same 0.1 s mark.
-				// ParticleNum wraps, so only one lands per window.
 				float[] TempFloatArray = new float[]{0.1f, 0.1f};
 				MakeParticle = TempFloatArray;
 				IfPlayerDown = true;
@@ -319,9 +318,9 @@ public class EntityFightSys : MonoBehaviour {
 		}
 		
 		// A hit lands only while the clip time is inside a 0.08 s window after the next entry of
-		// MakeParticle. With entries {0.3, 0.7}, hits happen at 0.30–0.38 s and 0.70–0.78 s of the
-		// clip.
-		if(PlayerAnim.Anim[CurrentAttackAnim].time >= MakeParticle[ParticleNum]){
+		// MakeParticle. With entries {0.3, 0.7}, one hit lands in 0.30–0.38 s and one in 0.70–0.78 s
+		// of the clip.
+		if(ParticleNum < MakeParticle.Length && PlayerAnim.Anim[CurrentAttackAnim].time >= MakeParticle[ParticleNum]){
 			if(PlayerAnim.Anim[CurrentAttackAnim].time <= MakeParticle[ParticleNum] + 0.08f){
 
 				HitParticle.Play();
@@ -329,9 +328,8 @@ public class EntityFightSys : MonoBehaviour {
 				if(GlobalStatics.IsBGMOn) HitImpactSound.PlaySound();
 				Target.WillPunchPlayer = true;
 
+				// Each entry lands once; the count goes back to 0 when the clip ends.
 				++ParticleNum;
-				// Wraps back to the first hit time, so a clip with two entries cycles 0, 1, 0.
-				ParticleNum %= MakeParticle.Length;
 
 			}
 			else {

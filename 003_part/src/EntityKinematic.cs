@@ -51,6 +51,7 @@ public class EntityKinematic : MonoBehaviour {
 	{
 		if(IfChangeMat)
 		renderer.material=IniMat;
+		SetDissolve=Color.white;
 		if(IfUseAnimation)
 		{
 		// Speed 0 freezes the animation on its current frame before it is stopped.
@@ -85,8 +86,7 @@ public class EntityKinematic : MonoBehaviour {
 		if(IfChangeMat)
 		{
 		renderer.material=MatTo;
-		// SetDissolve is a field and is never reset, so each later run starts from the alpha the
-		// last one left.
+		// SetDissolve goes back to white when the object restarts.
 		SetDissolve.a-=0.1f;
 		renderer.material.SetColor("_Color",SetDissolve);
 		yield return new WaitForSeconds(0.2f);

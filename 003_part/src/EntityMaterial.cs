@@ -17,6 +17,8 @@ public class EntityMaterial : MonoBehaviour {
 	public virtual void Start () {
 		alpha = 1;
 		CurrentMaterial = ObjRender.material;
+		// Its own copy, whose alpha is set each frame without making a new material.
+		ToMaterial = new Material(ToMaterial);
 	}
 	
 	public virtual void fadeIn () {
@@ -36,9 +38,9 @@ public class EntityMaterial : MonoBehaviour {
 			// Offset by 0.2 so the swapped material never goes fully transparent: alpha 0 gives
 			// 0.2.
 			var DaColor = alpha + 0.2f;
-			var TheColor = ObjRender.material.color;
+			var TheColor = ToMaterial.color;
 			TheColor.a = DaColor;
-			ObjRender.material.color = TheColor;
+			ToMaterial.color = TheColor;
 		}
 		else {
 			fadeOut();
@@ -49,9 +51,9 @@ public class EntityMaterial : MonoBehaviour {
 				ObjRender.material = ToMaterial;
 				// alpha - 0.5 keeps the fading-back material at or below 0.5 opacity.
 				var DaColor = alpha - 0.5f;
-				var TheColor = ObjRender.material.color;
+				var TheColor = ToMaterial.color;
 				TheColor.a = DaColor;
-				ObjRender.material.color = TheColor;
+				ToMaterial.color = TheColor;
 				}
 		}
 	}

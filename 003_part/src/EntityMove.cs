@@ -251,6 +251,7 @@ public class EntityMove : MonoBehaviour {
 								if (NavAgent.speed != TempSpeed) NavAgent.speed = TempSpeed;
 								PlayerAnimate.AnimState("Run");
 								NavAgent.SetDestination(EnemyTarget.position);
+								IfSetDestination = false;
 							}
 							switch (PlayerFight.IAm) {
 								case EntityType.Boss:
@@ -411,9 +412,10 @@ public class EntityMove : MonoBehaviour {
 	
 	public virtual void PlayerDeathWork () {
 		// Guarded by the material check so the one-time death setup runs only on the first death
-		// frame.
+		// frame: DeadMaterial then names the renderer's own copy.
 		if (EntityRender.renderer.material != DeadMaterial) {
 			EntityRender.renderer.material = DeadMaterial;
+			DeadMaterial = EntityRender.renderer.material;
 			PlayerHealth.DeathSound.PlaySound(audio);
 			NavAgent.enabled = false;
 			collider.enabled = false;
@@ -426,7 +428,7 @@ public class EntityMove : MonoBehaviour {
 		
 		PlayerAnimate.MyAnimSkin.enabled = false;
 		
-		if (GUIGet.HiddeBossBar) GUIGet.HiddeBossBar = false;
+		if (!AppearBossBar && GUIGet.HiddeBossBar) GUIGet.HiddeBossBar = false;
 		
 		if (PlayerShadow.Shadow.gameObject.activeInHierarchy) {
 			PlayerShadow.Shadow.gameObject.SetActive(false);

@@ -192,6 +192,8 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
+        internal Renderer owner;
+
         public Material() { }
         public Material(Material source)
         {
@@ -217,35 +219,27 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string propertyName) { return scales.TryGetValue(propertyName, out var v) ? v : Vector2.one; }
     }
 
-    public class Renderer : Component, ICloneFixup
+    public class Renderer : Component
     {
         Material mat;
-        bool own;
         public bool enabled { get; set; } = true;
 
-        // The renderer's own copy, made on first read; after an assignment, what was assigned.
+        // As in Unity: reading gives this renderer's own copy, made on the first read after any
+        // material that is not already its own copy was put on it.
         public Material material
         {
             get
             {
-                if (!own)
-                {
-                    mat = mat == null ? new Material() : new Material(mat) { name = mat.name + " (Instance)" };
-                    own = true;
-                }
+                if (mat == null || mat.owner != this)
+                    mat = mat == null ? new Material { owner = this } : new Material(mat) { name = mat.name + " (Instance)", owner = this };
                 return mat;
             }
-            set { mat = value; own = true; }
+            set { mat = value; }
         }
-        public Material sharedMaterial { set { mat = value; own = false; } }
+        public Material sharedMaterial { get { return mat; } set { mat = value; } }
 
         // World bounds of a unit cube mesh under this transform.
         public Bounds bounds { get { var b = Box.Around(transform, Vector3.zero, Vector3.one * 0.5f, true); return new Bounds(b.center, b.max - b.min); } }
-
-        void ICloneFixup.AfterClone(Dictionary<object, object> map)
-        {
-            if (own && mat != null) mat = new Material(mat);
-        }
     }
 
     public class MeshRenderer : Renderer { }
