@@ -293,6 +293,7 @@ public class HudTests
 		Play.Tap("Next Level");
 		Play.Run(1.5f);
 		Assert.Equal(new[] { "FinalGame" }, Engine.LoadedLevels);
+		Assert.Equal("FinalGame", Scenes.Current);
 	}
 
 	static DialogueGroup Lines(params (int who, string line)[] lines)
