@@ -115,7 +115,7 @@ public static class Program
 		GameObject plObj = GameObject.FindWithTag("Player");
 		if (plObj)
 		{
-			cc pl = plObj.GetComponent<cc>();
+			PlayerCharacter pl = plObj.GetComponent<PlayerCharacter>();
 			string state = "";
 			foreach (AnimationState s in pl.MyAnimSkin.animation)
 				if (s.enabled) state += " " + s.name + "@" + F(s.time);

@@ -125,7 +125,7 @@ public static class Scenes
 
 		GameObject pl = Obj("Player", null, 0, 1, 0);
 		pl.tag = "Player";
-		cc player = Add<cc>(pl);
+		PlayerCharacter player = Add<PlayerCharacter>(pl);
 		Add<Cinematics>(pl);
 		AudioSource voice = Add<AudioSource>(pl);
 		Transform skin = Obj("Skin", pl.transform).transform;

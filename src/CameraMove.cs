@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The level camera. It follows the player's cc.TargetCameraDir (or targetPos while IsTargetStatic)
+/// The level camera. It follows the player's PlayerCharacter.TargetCameraDir (or targetPos while IsTargetStatic)
 /// at AngleCam, HeightCam and DistanceCam, eased by TimeDamping, and looks at the player's target.
-/// The fields are read every frame, since TriggerCamera and cc write them while the game runs.
+/// The fields are read every frame, since TriggerCamera and PlayerCharacter write them while the game runs.
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Camera-Control/Camera Move")]
@@ -25,11 +25,11 @@ public class CameraMove : MonoBehaviour
 	public bool BlookAngle_z;
 	public Vector3 NewAngle;
 
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 
 	/// <summary>
-	/// Runs before cc.Start reads MyLevel: names the level and keeps the starting camera in
-	/// GlobalStatics, where TriggerCamera and cc put it back from.
+	/// Runs before PlayerCharacter.Start reads MyLevel: names the level and keeps the starting camera in
+	/// GlobalStatics, where TriggerCamera and PlayerCharacter put it back from.
 	/// </summary>
 	public void Awake () {
 		GlobalStatics.CurrentLevel = MyLevel;
@@ -41,7 +41,7 @@ public class CameraMove : MonoBehaviour
 	}
 
 	public void Start () {
-		PlayerComp = (cc)GameObject.FindWithTag("Player").GetComponent(typeof(cc));
+		PlayerComp = (PlayerCharacter)GameObject.FindWithTag("Player").GetComponent(typeof(PlayerCharacter));
 	}
 
 	public void LateUpdate () {

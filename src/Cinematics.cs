@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// The player's side of the cinematic triggers. TriggerCinematic fills CallCinematic, PlayCinematic,
-/// TypeOfCinematic and StartPosSecuenceKinematics; once cc.IsCinematic is set, a Simple or IMove
+/// TypeOfCinematic and StartPosSecuenceKinematics; once PlayerCharacter.IsCinematic is set, a Simple or IMove
 /// cinematic plays the player's clip CallCinematic, and a Secuence runs the HUD's five-button prompt
 /// and reports the result in WillEndKinematic or FailKinematic.
 /// </summary>
@@ -18,11 +18,11 @@ public class Cinematics : MonoBehaviour
 	public bool FailKinematic;
 	public float KinematicSpeed = 1;
 
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 	private bool IsSecuenceOn;
 
 	public void Start () {
-		PlayerComp = (cc)GetComponent(typeof(cc));
+		PlayerComp = (PlayerCharacter)GetComponent(typeof(PlayerCharacter));
 	}
 
 	public void Update () {
@@ -30,7 +30,7 @@ public class Cinematics : MonoBehaviour
 			return;
 		if (TypeOfCinematic != TypeCinematic.Secuence)
 		{
-			// cc does not animate the player during a cinematic, so its clip is played here.
+			// PlayerCharacter does not animate the player during a cinematic, so its clip is played here.
 			if (PlayerComp.MyAnimSkin.animation[CallCinematic])
 				PlayerComp.MyAnimSkin.animation.CrossFade(CallCinematic);
 			return;

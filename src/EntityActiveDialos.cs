@@ -32,7 +32,7 @@ public class EntityActiveDialos : MonoBehaviour
 			{
 				// Run by the HUD: this object switches off before the subtitle is cleared.
 				GUIGet.StartCoroutine(GUIGet.ShowSubTitle("CHECK POINT", 2f));
-				((cc)other.collider.GetComponent(typeof(cc))).IniGamePos = transform.position;
+				((PlayerCharacter)other.collider.GetComponent(typeof(PlayerCharacter))).IniGamePos = transform.position;
 			}
 		}
 	}

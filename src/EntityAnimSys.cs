@@ -77,7 +77,7 @@ public class EntityAnimSys : MonoBehaviour
 		Anim.CrossFade(State,0.1f);
 	}
 	
-	public virtual void HurtAnim (cc Comp)
+	public virtual void HurtAnim (PlayerCharacter Comp)
 	{
 		// A boss only takes hit animations while tired; otherwise every hit becomes a guard.
 		if(EntityCompF.IAmTheBoss)
@@ -175,7 +175,7 @@ public class EntityAnimSys : MonoBehaviour
 		
 	}
 	
-	public virtual System.Collections.IEnumerator HitMe (cc Comp,string AnimGet,float TimeTo) {
+	public virtual System.Collections.IEnumerator HitMe (PlayerCharacter Comp,string AnimGet,float TimeTo) {
 		AnimState(AnimGet);
 		// The hit clip is synced to the player's attack time so both animations line up; the guard
 		// clip is left to play from its current time.

@@ -7,7 +7,7 @@ public class EntityAutoShoot : MonoBehaviour
 {
 	
 	private Transform EnemyTarget;
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 	private EntitySimpleCheckSys PlayerSearch;
 	
 	public float ShootTime;
@@ -66,7 +66,7 @@ public class EntityAutoShoot : MonoBehaviour
 		if(!EnemyTarget)
 			EnemyTarget = GameObject.FindWithTag("Player").transform;
 		
-		PlayerComp = EnemyTarget.GetComponent(typeof(cc)) as cc;
+		PlayerComp = EnemyTarget.GetComponent(typeof(PlayerCharacter)) as PlayerCharacter;
 		PlayerSearch = GetComponent(typeof(EntitySimpleCheckSys)) as EntitySimpleCheckSys;
 		PlayerSearch.EnemyTargetDir = PlayerComp.TargetDir.transform;
 		

@@ -10,7 +10,7 @@ public class EntityBoxLife : MonoBehaviour {
 	[HideInInspector]
 	public NavMeshAgent			NavAgent;		// Nav On Human
 	[HideInInspector]
-	public cc					PlayerComp;	// Player System
+	public PlayerCharacter					PlayerComp;	// Player System
 	[HideInInspector]
 	public EntitySimpleCheckSys PlayerSearch;	// Check Player
 
@@ -99,7 +99,7 @@ public class EntityBoxLife : MonoBehaviour {
 		if(!GUIGet)
 		GUIGet = GameObject.FindWithTag("HUDGUI").GetComponent<GuiHud>() as GuiHud;
 			
-		PlayerComp		= EnemyTarget.GetComponent<cc>() as cc;					// Player Component
+		PlayerComp		= EnemyTarget.GetComponent<PlayerCharacter>() as PlayerCharacter;					// Player Component
 		PlayerSearch	= GetComponent<EntitySimpleCheckSys>() as EntitySimpleCheckSys; // Player Feel Search
 		PlayerSearch.EnemyTargetDir = PlayerComp.TargetDir.transform;			// Aim To Shoot Enlemy Spatials
 		
@@ -408,7 +408,7 @@ public class EntityBoxLife : MonoBehaviour {
 	}
 	
 	// Enemy Animation Attack
-	public virtual void HumanHitMe(cc Comp){
+	public virtual void HumanHitMe(PlayerCharacter Comp){
 	
 		foreach(EntityHitAnims HitAnims in PHit){
 			if(Comp.CurrentAnimPlayer == HitAnims.Ent_AnimName || Comp.CurrentAnimPlayer == HitAnims.Ent_AnimNameB || Comp.CurrentAnimPlayer == HitAnims.Ent_AnimNameC){
@@ -424,7 +424,7 @@ public class EntityBoxLife : MonoBehaviour {
 		}
 	}
 		
-	public virtual IEnumerator HitMe(cc Comp, string AnimGet, float TimeTo){
+	public virtual IEnumerator HitMe(PlayerCharacter Comp, string AnimGet, float TimeTo){
 			AnimState(AnimGet);
 			// Syncs the hurt clip to the player's attack time so both animations stay in step.
 			Anim[AnimGet].time = Comp.TempAnimationFight;

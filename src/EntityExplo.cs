@@ -22,7 +22,7 @@ public class EntityExplo : MonoBehaviour
 	public bool					AffectEnemies;
 	public float				ExploPosY = 8.0f;
 	private Transform			PlayerGet;
-	private cc				PlayerComp;
+	private PlayerCharacter				PlayerComp;
 	[HideInInspector]public bool					IsExplo;
 	[HideInInspector]public bool					IsExploByOther;
 	private float				RangeA = 300,RangeB = 500;
@@ -185,7 +185,7 @@ public class EntityExplo : MonoBehaviour
                     {
                         if (ua.tag == "Player")
                         {
-                            var PlayerComp = ((cc)ua.GetComponent(typeof(cc)));
+                            var PlayerComp = ((PlayerCharacter)ua.GetComponent(typeof(PlayerCharacter)));
                             if (Force1 > MaxDist)
                             {
                                 // A blast chained from another explosive harms neither the player

@@ -104,11 +104,11 @@ public class EntityFightSys : MonoBehaviour {
 	/// Damage is scaled by frame time, so ForceTo is health lost per second of contact. A melee hit
 	/// applies it for one frame only.
 	/// </summary>
-	public virtual void MakeHurt(cc To, float ForceTo){
+	public virtual void MakeHurt(PlayerCharacter To, float ForceTo){
 		To.MyGUI.HealthValue -= ForceTo * Time.deltaTime;
 	}
 	
-	public virtual void Attack(cc To){
+	public virtual void Attack(PlayerCharacter To){
 		
 		if(GlobalStatics.PlayerDeath){
 			GoBack = true;
@@ -238,7 +238,7 @@ public class EntityFightSys : MonoBehaviour {
 		else CheckBossAttackIndex += 1;
 	}
 	
-	public virtual void CheckFightstates(cc To){
+	public virtual void CheckFightstates(PlayerCharacter To){
 		EntityFightAnims[] Attacks = Target.PlayerAnimate.PFight;
 		
 		// BossAttackIndex is used for the boss as it was last set by CheckBossAttack.
@@ -274,7 +274,7 @@ public class EntityFightSys : MonoBehaviour {
 		}
 	}
 	
-	public virtual void AttackHim(cc To){
+	public virtual void AttackHim(PlayerCharacter To){
 		
 		EntityAnimSys PlayerAnim = Target.PlayerAnimate;
 		
@@ -358,7 +358,7 @@ public class EntityFightSys : MonoBehaviour {
 		
 	}
 	
-	public virtual void ShootHim(cc To){
+	public virtual void ShootHim(PlayerCharacter To){
 		
 		EntityAnimSys PlayerAnim = Target.PlayerAnimate;
 		float Apam = 2;
@@ -476,7 +476,7 @@ public class EntityFightSys : MonoBehaviour {
 		
 	}
 
-	public virtual void FireHim(cc To){
+	public virtual void FireHim(PlayerCharacter To){
 		
 		EntityAnimSys PlayerAnim = Target.PlayerAnimate;
 		float Apam = 2;

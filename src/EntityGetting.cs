@@ -218,13 +218,13 @@ public class EntityGetting : MonoBehaviour
     }
     /// <summary>
     /// Grants the pickup effect once per entry for a live player. The tag check comes first because
-    /// the cc component is assumed to exist on anything tagged "Player".
+    /// the PlayerCharacter component is assumed to exist on anything tagged "Player".
     /// </summary>
     public virtual void  OnTriggerEnter( Collider other)
     {
         if (((GameObject)other.gameObject).tag == "Player")//just for the player
         {
-            cc pl = (cc) other.GetComponent(typeof(cc));//to get the player components
+            PlayerCharacter pl = (PlayerCharacter) other.GetComponent(typeof(PlayerCharacter));//to get the player components
             if (GlobalStatics.PlayerDeath == false)//if is not dead to ignore it
             {
                     // This runs for every item type, including a weapon the player cannot take and
@@ -479,7 +479,7 @@ public class EntityGetting : MonoBehaviour
         {
             
             
-            cc pl = (cc) other.GetComponent(typeof(cc));
+            PlayerCharacter pl = (PlayerCharacter) other.GetComponent(typeof(PlayerCharacter));
             
             switch (MyItem)
             {
@@ -739,7 +739,7 @@ public class EntityGetting : MonoBehaviour
     {
         if (((GameObject)other.gameObject).tag == "Player")//just for the player
         {
-            cc pl = (cc) other.GetComponent(typeof(cc));
+            PlayerCharacter pl = (PlayerCharacter) other.GetComponent(typeof(PlayerCharacter));
             switch (MyItem)
             {
                 case ItemType.EndLevel:

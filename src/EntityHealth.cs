@@ -58,7 +58,7 @@ public class EntityHealth : MonoBehaviour
     /// Meant to be called every frame while contact lasts. Num and PB are per second; for example,
     /// Num 2 at a deltaTime of 0.02 removes 0.04 Life.
     /// </summary>
-    public virtual void  ApplyDamage( float Num,  float PB, cc Pl)
+    public virtual void  ApplyDamage( float Num,  float PB, PlayerCharacter Pl)
     {
         Life -= Time.deltaTime * Num;
         Pl.MyGUI.PowerValue = Pl.MyGUI.PowerValue + Time.deltaTime * PB;
@@ -67,7 +67,7 @@ public class EntityHealth : MonoBehaviour
         
     }
 	
-	public virtual void  AddPower( float PB, cc Pl)
+	public virtual void  AddPower( float PB, PlayerCharacter Pl)
     {
         Pl.MyGUI.PowerValue = Pl.MyGUI.PowerValue + Time.deltaTime * PB;
         

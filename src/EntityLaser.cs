@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 [Serializable]
 public class EntityLaser : MonoBehaviour {
 	private Transform EnemyTarget;
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 	private LineRenderer lRenderer;
 	public float scrollSpeed = 0.5f;
 	public float pulseSpeed = 1.5f;
@@ -27,9 +27,9 @@ public class EntityLaser : MonoBehaviour {
 	public bool IExploAll;
 	private float TimeChagePointPatrol;
 	public virtual void Start () {
-		// Needs an object tagged "Player" carrying a cc component, or Start throws.
+		// Needs an object tagged "Player" carrying a PlayerCharacter component, or Start throws.
 		if (!EnemyTarget) EnemyTarget = GameObject.FindWithTag("Player").transform;
-		PlayerComp = (cc)EnemyTarget.GetComponent( typeof(cc) );
+		PlayerComp = (PlayerCharacter)EnemyTarget.GetComponent( typeof(PlayerCharacter) );
 		lRenderer = gameObject.GetComponent( typeof(LineRenderer) ) as LineRenderer;
 	
 		aniTime = 0;

@@ -11,7 +11,7 @@ public class EntityMove : MonoBehaviour {
 	[HideInInspector]
 	public NavMeshAgent NavAgent;
 	[HideInInspector]
-	public cc PlayerComp;
+	public PlayerCharacter PlayerComp;
 	[HideInInspector]
 	public EntityCheckSys PlayerSearch;
 	[HideInInspector]
@@ -62,9 +62,9 @@ public class EntityMove : MonoBehaviour {
 	private bool IfUsePerformance = true;
 	private bool ShowActivePerformance = true;
 	public virtual void Start () {
-		// Requires objects tagged "Player" (with cc) and "HUDGUI" (with GuiHud).
+		// Requires objects tagged "Player" (with PlayerCharacter) and "HUDGUI" (with GuiHud).
 		if (!EnemyTarget) EnemyTarget = GameObject.FindWithTag("Player").transform;
-		PlayerComp = (cc)EnemyTarget.GetComponent( typeof(cc) );
+		PlayerComp = (PlayerCharacter)EnemyTarget.GetComponent( typeof(PlayerCharacter) );
 		NavAgent = (NavMeshAgent)GetComponent( typeof(NavMeshAgent) );
 		PlayerSearch = (EntityCheckSys)GetComponent( typeof(EntityCheckSys) );
 		

@@ -25,7 +25,7 @@ public class SimpleBullet : MonoBehaviour {
 	private float spawnTime;
 	private Transform tr;
 	private Transform player;
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 	private int RandomHit;
 	
 	public float MinDist=1.5f;
@@ -52,13 +52,13 @@ public class SimpleBullet : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs on every reactivation from the pool. A "Player"-tagged object with cc must
+	/// Runs on every reactivation from the pool. A "Player"-tagged object with PlayerCharacter must
 	/// exist.
 	/// </summary>
 	public void OnEnable (){
 		tr=transform;
 		player=GameObject.FindWithTag("Player").transform;
-		PlayerComp=(cc)player.GetComponent(typeof(cc));
+		PlayerComp=(PlayerCharacter)player.GetComponent(typeof(PlayerCharacter));
 		spawnTime = Time.time;
 	}
 	
@@ -80,7 +80,7 @@ public class SimpleBullet : MonoBehaviour {
 		Gizmos.DrawWireSphere(transform.position,Height);
 	}
 	
-	public void MakePlayerReact ( cc To ){
+	public void MakePlayerReact ( PlayerCharacter To ){
 		// A hit reaction that is already playing is not overwritten.
 		if(!To.IsHitMe){
 			To.TempCurrentAnim = AnimPlay;

@@ -67,7 +67,7 @@ public class Trap : MonoBehaviour {
 	public void OnTriggerExit ( Collider other  ){
 		if(Explo){
 			if(other.gameObject.tag=="Player"){
-				cc tempObj=(cc)other.GetComponent(typeof(cc));
+				PlayerCharacter tempObj=(PlayerCharacter)other.GetComponent(typeof(PlayerCharacter));
 				tempObj.TempCurrentAnim=AnimPlay;
 				tempObj.IsHitMe=true;
 				tempObj.MyGUI.HealthValue-=Power;

@@ -24,7 +24,7 @@ public class TriggerCamera : MonoBehaviour
 	/// Player and a main camera.
 	/// </summary>
 	CameraMove ChangeValue;
-	cc PlayerRotMain;
+	PlayerCharacter PlayerRotMain;
 	public int CurrentInt;
 	public GameObject DesactivateCamera;
 	public void OnDrawGizmos()
@@ -66,7 +66,7 @@ public class TriggerCamera : MonoBehaviour
 	targetCamera=Camera.main.transform;
 	
 	ChangeValue=(CameraMove)targetCamera.GetComponent(typeof(CameraMove));
-	PlayerRotMain=(cc)targetPlayer.GetComponent(typeof(cc));
+	PlayerRotMain=(PlayerCharacter)targetPlayer.GetComponent(typeof(PlayerCharacter));
 
 	}
 	/// <summary>

@@ -8,7 +8,7 @@ public class TriggerCinematic : MonoBehaviour
 
 	private Transform targetCamera;
 
-	private cc PlayerComp;
+	private PlayerCharacter PlayerComp;
 
 	private CameraMove CameraComp;
 
@@ -111,7 +111,7 @@ public class TriggerCinematic : MonoBehaviour
 		}
 		// SpeedRun is captured once here so the IMove branches can restore it later, whatever it
 		// is changed to while inside.
-		PlayerComp = (cc)targetPlayer.GetComponent(typeof(cc));
+		PlayerComp = (PlayerCharacter)targetPlayer.GetComponent(typeof(PlayerCharacter));
 		SaveSpeed = PlayerComp.SpeedRun;
 		CameraComp = (CameraMove)targetCamera.GetComponent(typeof(CameraMove));
 		PlayerCinematics = (Cinematics)targetPlayer.GetComponent(typeof(Cinematics));

@@ -37,7 +37,7 @@ public class CameraTests
 		zone.ChangeCurrentDistance = 8;
 		Play.Run(1);
 		CameraMove cam = Play.Get<CameraMove>("MainCamera");
-		Transform target = Player.GetComponent<cc>().TargetCameraDir;
+		Transform target = Player.GetComponent<PlayerCharacter>().TargetCameraDir;
 		Assert.Equal("Level3", GlobalStatics.CurrentLevel);
 		Assert.True(Vector3.Distance(cam.transform.position, target.position + new Vector3(16, 5, 0)) < 0.1f);
 		Assert.Equal(cam.ZoomIni, cam.camera.fieldOfView);
@@ -68,12 +68,12 @@ public class CameraTests
 		CameraMove cam = Play.Get<CameraMove>("MainCamera");
 		Assert.True(Vector3.Distance(cam.transform.position, new Vector3(5, 10, 2)) < 0.1f);
 		Assert.True(Vector3.Distance(cam.transform.eulerAngles, new Vector3(30, 45, 0)) < 0.1f);
-		Assert.False(Player.GetComponent<cc>().CanZoomFight);
+		Assert.False(Player.GetComponent<PlayerCharacter>().CanZoomFight);
 
 		RunTo(12);
 		Assert.False(cam.IsTargetStatic);
 		Assert.False(cam.BlookAngle_x || cam.BlookAngle_y || cam.BlookAngle_z);
-		Assert.True(Player.GetComponent<cc>().CanZoomFight);
-		Assert.True(Vector3.Distance(cam.transform.position, Player.GetComponent<cc>().TargetCameraDir.position + new Vector3(16, 5, 0)) < 0.1f);
+		Assert.True(Player.GetComponent<PlayerCharacter>().CanZoomFight);
+		Assert.True(Vector3.Distance(cam.transform.position, Player.GetComponent<PlayerCharacter>().TargetCameraDir.position + new Vector3(16, 5, 0)) < 0.1f);
 	}
 }

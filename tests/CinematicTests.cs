@@ -4,7 +4,7 @@ using Xunit;
 // J22: TriggerCinematic with the player's Cinematics.
 public class CinematicTests
 {
-	static cc Player { get { return Play.Get<cc>("Player"); } }
+	static PlayerCharacter Player { get { return Play.Get<PlayerCharacter>("Player"); } }
 
 	// A trigger around the player's start, with an animated prop under it that starts hidden.
 	static TriggerCinematic Trigger(TypeCinematic type, out EntityKinematic prop)

@@ -14,7 +14,7 @@ public class EnemyTests
 	}
 
 	static GuiHud Hud { get { return Play.Get<GuiHud>("HUDGUI"); } }
-	static cc Player { get { return Play.Get<cc>("Player"); } }
+	static PlayerCharacter Player { get { return Play.Get<PlayerCharacter>("Player"); } }
 
 	// Steps frames until done or the time is up, pressing the button (if any) every `every` frames.
 	static bool Until(float seconds, System.Func<bool> done, string button = null, int every = 20)

@@ -3,12 +3,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J8-J13: the in-level HUD (GuiHud) in the sample level, with cc, the enemy, EntityGetting and
+// J8-J13: the in-level HUD (GuiHud) in the sample level, with PlayerCharacter, the enemy, EntityGetting and
 // EntityActiveDialos as the level joins them, driven by frames, buttons and touches.
 public class HudTests
 {
 	static GuiHud Hud { get { return Play.Get<GuiHud>("HUDGUI"); } }
-	static cc Player { get { return Play.Get<cc>("Player"); } }
+	static PlayerCharacter Player { get { return Play.Get<PlayerCharacter>("Player"); } }
 
 	// The game-over and exit prompts keep YES/NO inside one text; GuiHud puts their buttons
 	// 60 px below the screen's centre, 50 px to the left and to the right.

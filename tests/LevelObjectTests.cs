@@ -6,13 +6,13 @@ using static Scenes;
 // level with the extra objects built as Scenes.Level builds things.
 public class LevelObjectTests
 {
-	static cc player;
+	static PlayerCharacter player;
 
 	// The sample level with the player 40 units back, out of the enemy's sight.
 	static void Level()
 	{
 		Play.Scene("Chapter01");
-		player = Play.Get<cc>("Player");
+		player = Play.Get<PlayerCharacter>("Player");
 		player.transform.position = new Vector3(0, 1, -40);
 	}
 

@@ -3,20 +3,20 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J14-J20: the player (cc) in the sample level, with pickups, a gun, traps and finish lines built by
+// J14-J20: the player (PlayerCharacter) in the sample level, with pickups, a gun, traps and finish lines built by
 // the Scenes helpers, played through the frame loop with buttons, axes and the HUD's controls.
 public class PlayerTests
 {
 	// The sample level; its enemy waits far behind the player unless a test wants it.
-	static cc Level(string scene = "Chapter01", bool enemy = false)
+	static PlayerCharacter Level(string scene = "Chapter01", bool enemy = false)
 	{
 		Play.Scene(scene);
 		if (!enemy)
 			GameObject.FindWithTag("Enemy").transform.position = new Vector3(0, 1, -55);
-		return Play.Get<cc>("Player");
+		return Play.Get<PlayerCharacter>("Player");
 	}
 
-	static Animation Anim(cc p) { return p.MyAnimSkin.animation; }
+	static Animation Anim(PlayerCharacter p) { return p.MyAnimSkin.animation; }
 
 	static void Walk(float h, float seconds)
 	{
@@ -119,7 +119,7 @@ public class PlayerTests
 	[Fact]
 	public void AxesAndStickMoveAndTurnThePlayerWhoJumpsOncePerPressAndFeelsAWall()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		Transform t = p.transform;
 		Scenes.Box(Scenes.Obj("Wall", null, 0, 1, 7), new Vector3(4, 2, 1), false);
 		Play.Run(0.4f);
@@ -159,7 +159,7 @@ public class PlayerTests
 	{
 		foreach (Vector2 push in new[] { new Vector2(30, 0), new Vector2(-30, 0), new Vector2(0, -30), new Vector2(0, 30) })
 		{
-			cc p = Level();
+			PlayerCharacter p = Level();
 			Play.Run(0.4f);
 			Vector3 from = p.transform.position;
 			UIJoystick stick = UI.firstToolkit.objects.OfType<UIJoystick>().First();
@@ -175,7 +175,7 @@ public class PlayerTests
 	{
 		foreach (float height in new[] { 8f, 20f })
 		{
-			cc p = Level();
+			PlayerCharacter p = Level();
 			p.transform.position = new Vector3(0, 1 + height, 0);
 			Play.Run(2);
 			Assert.Equal(1, p.transform.position.y, 2);
@@ -194,7 +194,7 @@ public class PlayerTests
 	{
 		foreach (bool slide in new[] { false, true })
 		{
-			cc p = Level();
+			PlayerCharacter p = Level();
 			p.slideOnTaggedObjects = slide;
 			GameObject ramp = Scenes.Obj("Ramp", null, 0, -0.25f, 10);
 			ramp.tag = "Slide";
@@ -211,7 +211,7 @@ public class PlayerTests
 	[Fact]
 	public void WalkingOffTheGroundsSideEdgeThePlayerFalls()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		p.slideOnTaggedObjects = true;
 		Play.Run(0.4f);
 		Input.SetAxis("Vertical", 1);
@@ -225,7 +225,7 @@ public class PlayerTests
 	[Fact]
 	public void PressesPlayTheirCombosWhoseBlowsLandAndScoreWhenTheChainEnds()
 	{
-		cc p = Level(enemy: true);
+		PlayerCharacter p = Level(enemy: true);
 		GameObject.FindWithTag("Enemy").GetComponent<EntityHealth>().Life = 50;
 		p.Combos = p.Combos.Append(Scenes.Filled(new KeyCombo { ComboName = "Uppercut", buttons = new[] { "BtnA", "BtnA" },
 			AnimClip = Scenes.Clip("Uppercut", 0.6f), ThirdPunch = true, MakeParticleTime = 0.2f, DistMove = 1 })).ToArray();
@@ -265,7 +265,7 @@ public class PlayerTests
 	{
 		foreach (float power in new[] { 0.5f, 1 })
 		{
-			cc p = Level();
+			PlayerCharacter p = Level();
 			p.UltraCombos = new[] { Tornado("BtnA", "BtnB", "BtnA") };
 			Play.Run(0.4f);
 			p.MyGUI.PowerValue = power;
@@ -283,7 +283,7 @@ public class PlayerTests
 	[Fact]
 	public void AnUltraAsTheFirstBlowHitsTheEnemy()
 	{
-		cc p = Level(enemy: true);
+		PlayerCharacter p = Level(enemy: true);
 		p.UltraCombos = new[] { Tornado("AB", "BtnB", "BtnB") };
 		Play.Run(1.8f);
 		p.MyGUI.PowerValue = 1;
@@ -303,7 +303,7 @@ public class PlayerTests
 	[Fact]
 	public void AWeaponPickupArmsThePlayerWhoFiresPooledBulletsUntilTheEmptyGunIsDropped()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		EntityPlayerShoot gun = Gun(2, 2);
 		Play.Run(0.6f);
 		Walk(1, 0.1f);
@@ -337,7 +337,7 @@ public class PlayerTests
 	[Fact]
 	public void BDropsAGunThatStillHasAmmoAndItCanBePickedUpAgain()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		EntityPlayerShoot gun = Gun(2, 10);
 		Play.Run(0.6f);
 		Walk(1, 0.1f);
@@ -361,7 +361,7 @@ public class PlayerTests
 	[Fact]
 	public void HitsPlayTheirEntrysReactionAndAKnockDownWaitsForABOrC()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		Mine(0, "E_FightA");
 		Mine(4, "E_HitExplo");
 		Mine(8, "E_HitExplo");
@@ -403,7 +403,7 @@ public class PlayerTests
 	[Fact]
 	public void AKillingBlowPlaysTheDeathClipThenTheGameOverScreen()
 	{
-		cc p = Level(enemy: true);
+		PlayerCharacter p = Level(enemy: true);
 		GameObject.FindWithTag("Enemy").GetComponent<EntityFightSys>().HitForce = 100;
 		GlobalStatics.BeginContinues = 2;
 		Assert.True(Within(5, () => p.MyGUI.HealthValue <= 0));
@@ -423,7 +423,7 @@ public class PlayerTests
 	[Fact]
 	public void PickupsFillTheHudAndScore50EachThenHideAndSwitchOff()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		EntityGetting[] items = { Pickup(ItemType.LifeFull, -2, 1), Pickup(ItemType.LifeHalf, -6, 2), Pickup(ItemType.Power, -8, 3),
 			Pickup(ItemType.HiperPower, -10, 1), Pickup(ItemType.Medal, -12, 1), Pickup(ItemType.Secret, -14, 1, 2) };
 		Play.Run(0.4f);
@@ -444,7 +444,7 @@ public class PlayerTests
 	[Fact]
 	public void ASecretSavedBeforeIsGreyedAndCannotBeTakenAgain()
 	{
-		cc p = Level("Chapter07");
+		PlayerCharacter p = Level("Chapter07");
 		GlobalStatics.RealSecrectIDL7[2] = true;
 		EntityGetting saved = Pickup(ItemType.Secret, 2, 1, 2);
 		Pickup(ItemType.Secret, 4, 1, 3);
@@ -477,7 +477,7 @@ public class PlayerTests
 	[Fact]
 	public void AFullFinishLineEndsTheLevelWithStatsAndSavesItWithTheGoldStar()
 	{
-		cc p = Level();
+		PlayerCharacter p = Level();
 		for (int i = 1; i <= 4; i++)
 			Pickup(ItemType.Secret, 5 * i, 1, i);
 		Play.Run(0.4f);
@@ -518,7 +518,7 @@ public class PlayerTests
 		Play.Run(0.1f);
 		Assert.False(line.activeSelf);   // not until the level was done once
 
-		cc p = Level();
+		PlayerCharacter p = Level();
 		GlobalStatics.IsLevelDone[0] = true;
 		half();
 		Pickup(ItemType.Coins, 2, 70);

@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(CharacterController), typeof(AudioSource))]
 [AddComponentMenu("Player-Control/ Player Move")]
 
-public class cc : MonoBehaviour
+public class PlayerCharacter : MonoBehaviour
 {
    
    Animation Anim;
