@@ -3,10 +3,6 @@ using UnityEngine;
 public class IOSPostEffectsFinalBlit : MonoBehaviour {
     IOSPostEffects iOSPostEffects;
    
-    public IOSPostEffectsFinalBlit()
-    {
-    }
-
     void Start () {
 
         //////////////////////////////////////////////////////////////
