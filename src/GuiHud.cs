@@ -596,12 +596,12 @@ public class GuiHud : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hide true shows the buttons (not during dialogue); false hides them. MySecuence needs at
+	/// Show true shows the buttons (not during dialogue); false hides them. MySecuence needs at
 	/// least five entries, one per button.
 	/// </summary>
-	void ShowSecuenceBtns(bool Hide)
+	void ShowSecuenceBtns(bool Show)
 	{
-		if (!Hide)
+		if (!Show)
 		{
 			for(int i = 0; i < SecBtns.Length; i++)
 			{
@@ -2025,12 +2025,12 @@ public class GuiHud : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The argument means show, despite its name. While the boss bar is up the time-attack clock is
+	/// While the boss bar is up the time-attack clock is
 	/// hidden and stopped, and it resumes when the bar goes away.
 	/// </summary>
-	private void ShowBossBarTo(bool Hide)
+	private void ShowBossBarTo(bool Show)
 	{
-		if (!Hide)
+		if (!Show)
 		{
 			BgBossBar.hidden 			= true;
 			HealthBossABar.hidden 		= true;
