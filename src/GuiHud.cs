@@ -1908,10 +1908,10 @@ public class GuiHud : MonoBehaviour
 	public void GunReferer()
 	{
 		// Negative ammo clamps to 0%; IniBullet must not be zero.
-		int CoSt						= ((CurrentBullet *100) / IniBullet);
-		if (CoSt < 0)
-			CoSt						= 0;
-		HaveGunText.text				= string.Format(GunName + " {0:0}%", CoSt);
+		int Percent						= ((CurrentBullet *100) / IniBullet);
+		if (Percent < 0)
+			Percent						= 0;
+		HaveGunText.text				= string.Format(GunName + " {0:0}%", Percent);
 	}
 	
 	void ScoreSimple (int Num)
