@@ -1763,21 +1763,21 @@ public class GuiHud : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Codes: LF, LH, P use Txt; C and S ignore Txt and read ContNum and SecretNum. Unknown codes
+	/// Codes: LF, LH, P use Count; C and S ignore Count and read ContNum and SecretNum. Unknown codes
 	/// do nothing.
 	/// </summary>
-	public void SetItemValues(int Txt, string To)
+	public void SetItemValues(int Count, string To)
 	{
 		switch(To)
 		{
 		case "LF":
-				SetItemData(0, Txt, "70% Energy\n\nx {0:00}\n\n", "Chicken.png", "ChickenDisabled.png", true);
+				SetItemData(0, Count, "70% Energy\n\nx {0:00}\n\n", "Chicken.png", "ChickenDisabled.png", true);
 				break;
 		case "LH":
-				SetItemData(1, Txt, "30% Energy\n\nx {0:00}\n\n", "Malteada.png", "MalteadaDisabled.png", true);
+				SetItemData(1, Count, "30% Energy\n\nx {0:00}\n\n", "Malteada.png", "MalteadaDisabled.png", true);
 				break;
 		case "P":
-				SetItemData(2, Txt, "300% Power\n\nx {0:00}\n\n", "Power.png", "PowerDisabled.png", true);
+				SetItemData(2, Count, "300% Power\n\nx {0:00}\n\n", "Power.png", "PowerDisabled.png", true);
 				break;
 		case "C":
 				SetItemData(3, ContNum, "Continues\n\nx {0:00}", string.Empty, string.Empty, false);
@@ -1848,12 +1848,12 @@ public class GuiHud : MonoBehaviour
 	/// Combo text shows only from 3 hits up; TempHitNum keeps the count for the score bonus and
 	/// HighestHit feeds the medal rules in SetStats.
 	/// </summary>
-	public void Hits(int Txt)
+	public void Hits(int Count)
 	{
 		if (HitNum > 2)
 		{
 			HitText.hidden			= false;
-			HitText.text			= Txt + "HITS";
+			HitText.text			= Count + "HITS";
 			TempHitNum				= HitNum;
 			if (HitNum > HighestHit)
 				HighestHit 			= HitNum;
