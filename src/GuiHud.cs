@@ -1129,8 +1129,7 @@ public class GuiHud : MonoBehaviour
 		}
 		// HealthBossValueFull of zero gives NaN or infinity for the bar; it has to be set before
 		// the boss values are used.
-		float HealthBossA			= HealthBossValue / HealthBossValueFull;
-		HealthBossABar.value		= HealthBossA;
+		HealthBossABar.value		= HealthBossValue / HealthBossValueFull;
 		StaminaBossBar.value		= StaminaBossValue;
 		HealthTo.value 				= HealthValue;
 		PowerTo.value 				= PowerValue;
