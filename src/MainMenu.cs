@@ -225,13 +225,13 @@ public class MainMenu : MonoBehaviour
     }
 
 
-	IEnumerator Black(bool Show, float To, float TimeTo)
+	IEnumerator Black(bool Hide, float To, float TimeTo)
 	{
 	    BgMenu.alphaTo(TimeTo, To, Easing.Linear.easeIn);
         
-	    // With Show set, the overlay fades to To and is then hidden after the fade. Otherwise it
+	    // With Hide set, the overlay fades to To and is then hidden after the fade. Otherwise it
 	    // is shown straight away and fades toward To, which dims the screen behind dialogs.
-	    if (Show)
+	    if (Hide)
 	    {
 	        yield return new WaitForSeconds(TimeTo);
 	        BgMenu.hidden = true;
