@@ -1146,7 +1146,7 @@ public class MainMenu : MonoBehaviour
 			"ak47.psd","m60.psd","Fire.psd","Vulcan.psd","HiperPunch.psd"
         };
 
-        string[] LevelBtn =
+        string[] InfoTexts =
         {
             "Buy 70% Energy\n\n\n\nPoints " + CostLF, "Buy 30% Energy\n\n\n\nPoints " + CostLH, "Buy Full Power\n\n\n\nPoints " + CostP,
             "Buy 1 Continue\n\n\n\nPoints " + CostC, 
@@ -1156,12 +1156,12 @@ public class MainMenu : MonoBehaviour
         };
 
         // Item picture widths in px in Sprite order; all are drawn 50 px high.
-        int[] Items =
+        int[] ImgWidths =
         {
            58, 31, 50, 31, 66, 64, 50, 86, 50
         };
         
-        string[] Texts =
+        string[] BuyBtnTypes =
         {
            "Life Full", "Life Half", "Power", "Continue",
            "ak47","m60","Flame","Vulcan","HiperPunch"
@@ -1169,7 +1169,7 @@ public class MainMenu : MonoBehaviour
 		
 		for (int i = 0; i < BuyBtns.Length; i++)
 		{
-            CreateBuyElement(i, Texts[i], Sprite[i], Items[i], LevelBtn[i]);
+            CreateBuyElement(i, BuyBtnTypes[i], Sprite[i], ImgWidths[i], InfoTexts[i]);
 		}
 
         BuyLayout.positionFromTopLeft(0.1f,0.01f);
