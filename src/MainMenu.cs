@@ -1621,16 +1621,16 @@ public class MainMenu : MonoBehaviour
 		    string BuyBtnType = button.userData as string;
 		    StartCoroutine(Black(false, 0.4f, 0.2f));
 		
-			int i = 0;
+			int GoldenStarsNum = 0;
 		
 			// Counts the golden stars earned across all levels. The weapon entries compare this
 			// count against their SN_* thresholds, so, for example, the M60 needs at least 4
 			// stars.
-			for (int l = 0; l < IhaveGoldenStars.Length; l++)
+			for (int i = 0; i < IhaveGoldenStars.Length; i++)
 			{
-                if (IhaveGoldenStars[l])
+                if (IhaveGoldenStars[i])
                 {
-                    i++;
+                    GoldenStarsNum++;
                 }
 			}
 			
@@ -1688,7 +1688,7 @@ public class MainMenu : MonoBehaviour
 						StartCoroutine(ShowMessegeBox("Purchased"));
 						BuyInfoText[4].text = "AK 47\n\n\n\nPurchased";
 					}
-					else if( i < SN_Ak47)
+					else if( GoldenStarsNum < SN_Ak47)
 					 {
 						 StartCoroutine(ShowMessegeBox("You Need " + SN_Ak47 + " Stars to Unlock"));
 		            }
@@ -1710,7 +1710,7 @@ public class MainMenu : MonoBehaviour
 						StartCoroutine(ShowMessegeBox("Purchased"));
 						BuyInfoText[5].text = "M60\n\n\n\nPurchased";
 					}
-					else if( i < SN_M60)
+					else if( GoldenStarsNum < SN_M60)
 					 {
 						 StartCoroutine(ShowMessegeBox("You Need " + SN_M60 + " Stars to Unlock"));
 		            }
@@ -1732,7 +1732,7 @@ public class MainMenu : MonoBehaviour
 						StartCoroutine(ShowMessegeBox("Purchased"));
 						BuyInfoText[6].text = "Flamethrower\n\n\n\nPurchased";
 					}
-					else if( i < SN_Flame)
+					else if( GoldenStarsNum < SN_Flame)
 					 {
 						 StartCoroutine(ShowMessegeBox("You Need " + SN_Flame + " Stars to Unlock"));
 		            }
@@ -1755,7 +1755,7 @@ public class MainMenu : MonoBehaviour
 						StartCoroutine(ShowMessegeBox("Purchased"));
 						BuyInfoText[7].text = "Vulcan Gun\n\n\n\nPurchased";
 					}
-					else if( i < SN_Vulcan)
+					else if( GoldenStarsNum < SN_Vulcan)
 					 {
 						 StartCoroutine(ShowMessegeBox("You Need " + SN_Vulcan + " Stars to Unlock"));
 		            }
@@ -1778,7 +1778,7 @@ public class MainMenu : MonoBehaviour
 						StartCoroutine(ShowMessegeBox("Purchased"));
 						BuyInfoText[8].text = "Hiper Punch Gun\n\n\n\nPurchased";
 					}
-					else if( i < SN_HiperPunch)
+					else if( GoldenStarsNum < SN_HiperPunch)
 					 {
 						 StartCoroutine(ShowMessegeBox("You Need " + SN_HiperPunch + " Stars to Unlock"));
 		            }
