@@ -18,7 +18,7 @@ public class IntroGame : MonoBehaviour{
 
     void Start(){
         // A value of -1 keeps the screen from sleeping during the intro.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Both branches pick the same mode, so only the height decides: 800 or more gives
         // 1280x800, otherwise 1280x720.
