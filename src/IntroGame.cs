@@ -67,8 +67,8 @@ public class IntroGame : MonoBehaviour{
         myGUITexture.pixelInset = new Rect(-mx, -my, W, H);
     }
 
-    void NormalSize(Rect Operate){
-        myGUITexture.pixelInset = new Rect(Operate);
+    void NormalSize(Rect PosSize){
+        myGUITexture.pixelInset = new Rect(PosSize);
     }
 
     IEnumerator StartFade(float Ini, float End, float Speed){
@@ -78,8 +78,7 @@ public class IntroGame : MonoBehaviour{
             // Once the last splash is reached, running fade-ins stop so they cannot overwrite the
             // final fade-out.
             if(IsTheLast && End > Ini){break;}
-			float Alpha = Mathf.InverseLerp(Ini, End, t);
-			MyColor.a = Alpha;
+			MyColor.a = Mathf.InverseLerp(Ini, End, t);
 			myGUITexture.color = MyColor;
             yield return true;
 		}
