@@ -958,22 +958,22 @@ public virtual void Update ()
 		// combo sequences longer than these limits can never match.
 		if (Time.time > timeLastButtonPressed + ButtonsTime)
 		{
-			buttons = ((string[]) new string[]{});
+			buttons = new string[]{};
 		}
 		
 		if (((buttons).Length > CombosReset))
 		{
-			buttons = ((string[]) new string[]{});
+			buttons = new string[]{};
 		}
 		
 		if (Time.time > timeLastButtonPressed + UltraButtonsTime)
 		{
-			buttonsUltraCombo = ((string[]) new string[]{});
+			buttonsUltraCombo = new string[]{};
 		}
 		
 		if (((buttonsUltraCombo).Length > UltraCombosReset))
 		{
-			buttonsUltraCombo = ((string[]) new string[]{});
+			buttonsUltraCombo = new string[]{};
 		}
 		
 		
