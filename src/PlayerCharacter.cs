@@ -286,10 +286,10 @@ public class PlayerCharacter : MonoBehaviour
    public bool PIfShake;
 	
 	
-public virtual void KeyButtom (string[] b)
+public virtual void KeyButtom (string[] NewButtons)
 {
-	buttons = buttons.Concat(b).ToArray();
-	buttonsUltraCombo = buttonsUltraCombo.Concat(b).ToArray();
+	buttons = buttons.Concat(NewButtons).ToArray();
+	buttonsUltraCombo = buttonsUltraCombo.Concat(NewButtons).ToArray();
 }
 
 public virtual void OnDrawGizmos ()
@@ -349,7 +349,7 @@ public virtual void Start ()
 	
 	
 	//SECRETS CHECK
-	int h = 0;
+	int SecretsFound = 0;
 	if (CameraComp.MyLevel == "Level1")
 	{
 		// Index 0 is never counted, so only entries from 1 upward add to the HUD secret total.
@@ -357,7 +357,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL1[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -372,7 +372,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL2[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -385,7 +385,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL3[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -398,7 +398,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL4[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -411,7 +411,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL5[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -424,7 +424,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL6[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -437,7 +437,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL7[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -450,7 +450,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL8[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -463,7 +463,7 @@ public virtual void Start ()
 		{
 			if (GlobalStatics.RealSecrectIDL9[i])
 			{
-				h += 1 ;
+				SecretsFound += 1 ;
 			}
 		}
 		
@@ -472,7 +472,7 @@ public virtual void Start ()
 	
 	
 	
-	MyGUI.SecretNum = h;
+	MyGUI.SecretNum = SecretsFound;
 	
 	
 	//PLAYERS NAMES
@@ -513,7 +513,7 @@ public virtual IEnumerator RecoverMove (){
 /// </summary>
 public virtual string CheckForBonus (){
 	
-	string R = "Bonus";
+	string BonusName = "Bonus";
 	
 	// This is checked before index 2, so having level 3 done takes priority.
 	if (GlobalStatics.IsLevelDone[3])
@@ -530,12 +530,12 @@ public virtual string CheckForBonus (){
 	
 	if (BonusIndex > 1)
 	{
-		R += BonusIndex;
+		BonusName += BonusIndex;
 	}
 	
-	Debug.Log(R);
+	Debug.Log(BonusName);
 	
-	return R;
+	return BonusName;
 }
 
 /// <summary>
@@ -1346,7 +1346,7 @@ public virtual void PersoRotate ()
 	{
 		CanObstacle = false;
 		
-		float TargetImportance = Mathf.Infinity;
+		float ClosestDistance = Mathf.Infinity;
 		
 		
 		
@@ -1362,10 +1362,10 @@ public virtual void PersoRotate ()
 				float currentDistance = Vector3.Distance(transform.position, Enemigo.transform.position);
 				
 				
-				if (currentDistance < TargetImportance)
+				if (currentDistance < ClosestDistance)
 				{
 					EnemyTar = Enemigo.transform;
-					TargetImportance = currentDistance;
+					ClosestDistance = currentDistance;
 				}
 				if (GlobalStatics.Alert)
 				{
