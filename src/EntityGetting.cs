@@ -72,7 +72,7 @@ public class EntityGetting : MonoBehaviour
 						{
 							alreadyFound = true;
 							GlobalStatics.SecrectIDL1[MySecretIndex] = true;
-							Debug.Log((string) ("LevelMedal" + MySecretIndex + ": " + GlobalStatics.SecrectIDL1[MySecretIndex]));
+							Debug.Log("LevelMedal" + MySecretIndex + ": " + GlobalStatics.SecrectIDL1[MySecretIndex]);
 						}
 						break;
 					case "Level2":
@@ -194,8 +194,8 @@ public class EntityGetting : MonoBehaviour
 		// collider is turned off so the pickup cannot be counted twice.
 		if (alreadyFound)
 		{
-			((Collider)this.collider).enabled = false;
-			((Renderer)this.renderer).material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.2f));
+			this.collider.enabled = false;
+			this.renderer.material.SetColor("_TintColor", new Color(0.5f, 0.5f, 0.5f, 0.2f));
 		}
 	}
     
@@ -205,7 +205,7 @@ public class EntityGetting : MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator  ShowSomeElements()
     {
-        yield return (object) new WaitForSeconds(AppearObjsTime);
+        yield return new WaitForSeconds(AppearObjsTime);
 		if (ObjAppearAfter.Length > 0)
         {
             for (int i = 0; i < ObjAppearAfter.Length; i++)
@@ -221,7 +221,7 @@ public class EntityGetting : MonoBehaviour
     /// </summary>
     public virtual void  OnTriggerEnter( Collider other)
     {
-        if (((GameObject)other.gameObject).tag == "Player")//just for the player
+        if (other.gameObject.tag == "Player")//just for the player
         {
             PlayerCharacter pl = (PlayerCharacter) other.GetComponent(typeof(PlayerCharacter));//to get the player components
             if (GlobalStatics.PlayerDeath == false)//if is not dead to ignore it
@@ -411,12 +411,12 @@ public class EntityGetting : MonoBehaviour
                                 GUIGet.GunName = ObjName;
                                 GUIGet.ShowGun(false);
                                 GUIGet.GunReferer();
-                                ((Collider) this.collider).enabled = false;
+                                this.collider.enabled = false;
                                 // Weapons play their own sound and schedule their own disable. If
                                 // IfItem is also set, the shared block below plays the sound and
                                 // effects a second time.
                                 if (GlobalStatics.IsBGMOn)
-                                    ((AudioSource) this.audio).PlayOneShot(GetSound);
+                                    this.audio.PlayOneShot(GetSound);
                                 StartCoroutine(DisableEntity());
                             }
                             
@@ -451,11 +451,11 @@ public class EntityGetting : MonoBehaviour
                     if (IfItem == true)
                     {
                         if (GlobalStatics.IsBGMOn)
-                            ((AudioSource) this.audio).PlayOneShot(GetSound);//sound play
+                            this.audio.PlayOneShot(GetSound);//sound play
                         ParticleExplo.transform.position = other.transform.position;//particle system explode on the player
                         ParticleExplo.Play(true);//play it
-                        ((Renderer) this.renderer).enabled = false;//object will desappear
-                        ((Collider) this.collider).enabled = false;//this will be inactive
+                        this.renderer.enabled = false;//object will desappear
+                        this.collider.enabled = false;//this will be inactive
                         StartCoroutine(DisableEntity());
                         
                     }
@@ -474,7 +474,7 @@ public class EntityGetting : MonoBehaviour
     /// </summary>
     public virtual void  OnTriggerStay( Collider other)
     {
-        if (((GameObject)other.gameObject).tag == "Player")//just for the player
+        if (other.gameObject.tag == "Player")//just for the player
         {
             
             
@@ -532,13 +532,13 @@ public class EntityGetting : MonoBehaviour
             GUIGet.RealEndGameFull = true;
         }
         
-        yield return (object) new WaitForSeconds(0.3f);//wait for 0.3s
+        yield return new WaitForSeconds(0.3f);//wait for 0.3s
         EndGame(State);
         // Gold star needs at most 2 continues used, more than 4 secrets and a HighestHit of at
         // least 50. For example, 2, 5 and 50 earns it; 3 continues does not.
         if (GUIGet.ContUsed <= 2 && GUIGet.SecretNum > 4 && GUIGet.HighestHit >= 50)
             GUIGet.GoldStar = true;
-        yield return (object) new WaitForSeconds(1);//wait for 1s
+        yield return new WaitForSeconds(1);//wait for 1s
         if (GUIGet.GoldStar == true)
         {
             switch (GlobalStatics.CurrentLevel)
@@ -728,7 +728,7 @@ public class EntityGetting : MonoBehaviour
         }
         
         
-        yield return (object) new WaitForSeconds(0.1f);//wait for 0.1s
+        yield return new WaitForSeconds(0.1f);//wait for 0.1s
         GlobalStatics.SaveProgress();
     }    
     /// <summary>
@@ -736,7 +736,7 @@ public class EntityGetting : MonoBehaviour
     /// </summary>
     public virtual void  OnTriggerExit( Collider other)
     {
-        if (((GameObject)other.gameObject).tag == "Player")//just for the player
+        if (other.gameObject.tag == "Player")//just for the player
         {
             PlayerCharacter pl = (PlayerCharacter) other.GetComponent(typeof(PlayerCharacter));
             switch (MyItem)
@@ -762,7 +762,7 @@ public class EntityGetting : MonoBehaviour
     /// </summary>
     public virtual System.Collections.IEnumerator  DisableEntity()
     {
-        yield return (object) new WaitForSeconds(3);
+        yield return new WaitForSeconds(3);
         this.gameObject.SetActive(false);
     }
     
