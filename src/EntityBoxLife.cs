@@ -97,10 +97,10 @@ public class EntityBoxLife : MonoBehaviour {
 		
 		// Assign HUD If Empty
 		if(!GUIGet)
-		GUIGet = GameObject.FindWithTag("HUDGUI").GetComponent<GuiHud>() as GuiHud;
+		GUIGet = GameObject.FindWithTag("HUDGUI").GetComponent<GuiHud>();
 			
-		PlayerComp		= EnemyTarget.GetComponent<PlayerCharacter>() as PlayerCharacter;					// Player Component
-		PlayerSearch	= GetComponent<EntitySimpleCheckSys>() as EntitySimpleCheckSys; // Player Feel Search
+		PlayerComp		= EnemyTarget.GetComponent<PlayerCharacter>();					// Player Component
+		PlayerSearch	= GetComponent<EntitySimpleCheckSys>(); // Player Feel Search
 		PlayerSearch.EnemyTargetDir = PlayerComp.TargetDir.transform;			// Aim To Shoot Enlemy Spatials
 		
 		// Instantiate Item
@@ -376,9 +376,9 @@ public class EntityBoxLife : MonoBehaviour {
 							AnimState("Run");
 						}
 						
-						Vector3 CameraAngle	= Camera.main.transform.TransformDirection(Vector3.forward);
+						Vector3 CameraForward	= Camera.main.transform.TransformDirection(Vector3.forward);
 						Vector3 CameraDir   = transform.position - Camera.main.transform.position;
-						float 	CameraAngleRender 		= Vector3.Angle(CameraDir, CameraAngle);
+						float 	CameraAngleRender 		= Vector3.Angle(CameraDir, CameraForward);
 						
 						// Compares the angle off the camera's forward axis with the field of view;
 						// off screen, a living entity drops all hurt states and a dead one is
