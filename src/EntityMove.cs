@@ -267,8 +267,8 @@ public class EntityMove : MonoBehaviour {
 					} else {
 						// Backs away when the player is firing within attack range in front of it.
 						if(PlayerSearch.FrontEnemy && !(PlayerSearch.DistancePlayer > PlayerComp.MinAttackDist) && PlayerComp.IsFiring) {
-							var forward2 = transform.TransformDirection (-Vector3.forward);
-							NavAgent.Move(forward2 * GoBackSpeed * Time.deltaTime);
+							var backward = transform.TransformDirection (-Vector3.forward);
+							NavAgent.Move(backward * GoBackSpeed * Time.deltaTime);
 						}
 						
 						// While the player fights close in front, the enemy is pulled to the
@@ -305,8 +305,8 @@ public class EntityMove : MonoBehaviour {
 								}
 								if (NavAgent.speed != 0) NavAgent.speed = 0;
 							} else if(PlayerFight.GoBack) {
-								var forward = transform.TransformDirection (-Vector3.forward);
-								NavAgent.Move(forward * GoBackSpeed * Time.deltaTime);
+								var backward = transform.TransformDirection (-Vector3.forward);
+								NavAgent.Move(backward * GoBackSpeed * Time.deltaTime);
 								// Negative animation speed plays the walk backwards while
 								// retreating.
 								PlayerAnimate.Anim["Walk"].speed = -PlayerAnimate.PWalk.Ent_AnimSpeed;
@@ -468,17 +468,16 @@ public class EntityMove : MonoBehaviour {
 	public virtual void Performance (GameObject ObjTo) {
 		var forward = Camera.main.transform.TransformDirection (Vector3.forward);
 		var dir		= transform.position - Camera.main.transform.position;
-		Vector3 fwd	= forward;
-		var target	= Vector3.Angle(dir, fwd);
+		var angle	= Vector3.Angle(dir, forward);
 		var dist	= Vector3.Distance(Camera.main.transform.position, transform.position);
 		// Compares the angle to the full fieldOfView, so the test is wider than the visible
 		// half-angle.
-		if (target <= Camera.main.fieldOfView) IfSeeMe = true; else IfSeeMe = false;
+		if (angle <= Camera.main.fieldOfView) IfSeeMe = true; else IfSeeMe = false;
 		if (IfUsePerformance) {
 			if (dist < MinDistShow) {
 				WorkWithMe = true;
 				ActiveSomeThing(true);
-				if (target <= Camera.main.fieldOfView) {
+				if (angle <= Camera.main.fieldOfView) {
 					if (!PlayerHealth.IDeath) ObjTo.SetActive(true);
 				}else
 					ObjTo.SetActive(false);
@@ -487,7 +486,7 @@ public class EntityMove : MonoBehaviour {
 				ActiveSomeThing(false);
 				if (!PlayerHealth.IDeath) ObjTo.SetActive(false);
 			} else {
-				if (target <= Camera.main.fieldOfView) {
+				if (angle <= Camera.main.fieldOfView) {
 					if (!PlayerHealth.IDeath) ObjTo.SetActive(true);
 				}else
 					if (!PlayerHealth.IDeath) ObjTo.SetActive(false);
