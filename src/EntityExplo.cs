@@ -160,11 +160,11 @@ public class EntityExplo : MonoBehaviour
     {
         Vector3 center = Exp_MainBase.transform.position;
         Collider[] colliders = Physics.OverlapSphere(center, radius, AccepMask);
-        foreach (Collider ua in colliders)
+        foreach (Collider hit in colliders)
         {
             // Squared distance, so the force falls off as 1/d². With Power 10 and a target 2 units
             // away, Force1 is 10/4 = 2.5. A target at the exact center divides by zero.
-            float distance = (ua.transform.position - center).sqrMagnitude;
+            float distance = (hit.transform.position - center).sqrMagnitude;
             // Force1 is compared against MaxDist (0.01) to decide between the full hit reaction
             // and damage only.
             float Force1 = Power / distance;
@@ -172,7 +172,7 @@ public class EntityExplo : MonoBehaviour
             {
                 case "Dist":
                     {
-                        if (ua.tag == "Player")
+                        if (hit.tag == "Player")
                         {
                             // The warning sign shows only while the player is near enough for
                             // Force1 to exceed MaxDist.
@@ -183,9 +183,9 @@ public class EntityExplo : MonoBehaviour
                     break;
                 case "Explo":
                     {
-                        if (ua.tag == "Player")
+                        if (hit.tag == "Player")
                         {
-                            var PlayerComp = ((PlayerCharacter)ua.GetComponent(typeof(PlayerCharacter)));
+                            var PlayerComp = ((PlayerCharacter)hit.GetComponent(typeof(PlayerCharacter)));
                             if (Force1 > MaxDist)
                             {
                                 // A blast chained from another explosive harms neither the player
@@ -203,9 +203,9 @@ public class EntityExplo : MonoBehaviour
                                     PlayerComp.MyGUI.HealthValue = PlayerComp.MyGUI.HealthValue - Force1;
                             }
                         }
-                        if (ua.tag == "Enemy" && AffectEnemies)
+                        if (hit.tag == "Enemy" && AffectEnemies)
                         {
-                            var Enemy = ((EntityMove)ua.GetComponent(typeof(EntityMove)));
+                            var Enemy = ((EntityMove)hit.GetComponent(typeof(EntityMove)));
                             if (Force1 > MaxDist)
                             {
                                 if (!IsExploByOther)
@@ -225,16 +225,16 @@ public class EntityExplo : MonoBehaviour
                                 Enemy.PlayerSearch.SeePlayerGo(Enemy);
                             }
                         }
-                        if (ua.tag == "CanExplo")
+                        if (hit.tag == "CanExplo")
                         {
-                            var EntityExploHit = ((EntityExploHit)ua.GetComponent(typeof(EntityExploHit)));
+                            var EntityExploHit = ((EntityExploHit)hit.GetComponent(typeof(EntityExploHit)));
                             // Chains into other explosives, which then run their own blast marked
                             // as chained.
                             EntityExploHit.AddExplo();
                         }
-                        if (ua.collider.tag == "LifeBox")
+                        if (hit.collider.tag == "LifeBox")
                         {
-                            var EntityComp = ((EntityBoxLife)ua.GetComponent(typeof(EntityBoxLife)));
+                            var EntityComp = ((EntityBoxLife)hit.GetComponent(typeof(EntityBoxLife)));
                             // Only boxes with IfHuman take scaled damage; others are destroyed
                             // outright.
                             if (EntityComp.IfHuman)
