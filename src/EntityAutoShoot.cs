@@ -10,8 +10,8 @@ public class EntityAutoShoot : MonoBehaviour
 	private PlayerCharacter PlayerComp;
 	private EntitySimpleCheckSys PlayerSearch;
 	
-	public float ShootTime;
-	public float ShootWait;
+	public float ShootTime = 3.0f;
+	public float ShootWait = 3.0f;
 	private float ShootTimer;
 	
 	public P_OnceSounds HitImpactSound;
@@ -238,25 +238,5 @@ public class EntityAutoShoot : MonoBehaviour
 	    // Waits between 0 and 2 seconds before the next change.
 	    yield return new WaitForSeconds(1.0f + Random.value * 2f - 1f);
 	  }
-	}
-	
-	public EntityAutoShoot()
-	{
-		ShootTime = 3.0f;
-		ShootWait = 3.0f;
-		RootSpeed = 10.0f;
-		scrollSpeed = 0.5f;
-		pulseSpeed = 1.5f;
-		noiseSize = 1.0f;
-		maxWidth = 0.5f;
-		minWidth = 0.2f;
-		aniDir = 1.0f;
-		IfRotForEnemy = true;
-		IfUserLaser = true;
-		BulletName = "Bullet";
-		LastShootTime = -1;
-		ShootFrec = 7;
-		coneAngle = 2;
-		IfUseRotate = true;
 	}
 }
