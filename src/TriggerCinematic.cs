@@ -46,7 +46,7 @@ public class TriggerCinematic : MonoBehaviour
 
 	private float SaveSpeed;
 
-	public bool IfCameraBehave;
+	public bool IfCameraBehave = true;
 
 	public CinematicTriggerCamera CameraBehave;
 
@@ -77,11 +77,6 @@ public class TriggerCinematic : MonoBehaviour
 	public float AnimPLength;
 
 	public bool IsReallyPlay;
-
-	public TriggerCinematic()
-	{
-		IfCameraBehave = true;
-	}
 
 	public virtual void OnDrawGizmos()
 	{
