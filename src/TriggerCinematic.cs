@@ -88,10 +88,9 @@ public class TriggerCinematic : MonoBehaviour
 		{
 			Gizmos.color = new Color(0f, 0f, 255f, 0.3f);
 		}
-		BoxCollider component = (BoxCollider)GetComponent(typeof(BoxCollider));
-		Matrix4x4 matrix4x = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
-		Gizmos.matrix = matrix4x;
-		Gizmos.DrawCube(component.center + Vector3.zero, component.size);
+		BoxCollider boxCollider = (BoxCollider)GetComponent(typeof(BoxCollider));
+		Gizmos.matrix = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
+		Gizmos.DrawCube(boxCollider.center + Vector3.zero, boxCollider.size);
 	}
 
 	public virtual void Start()
