@@ -125,7 +125,7 @@ public class TriggerCinematic : MonoBehaviour
 		{
 			// Only when a LastPosPlayer is assigned does entering move the player's respawn point
 			// to it.
-			if ((bool)(UnityEngine.Object)LastPosPlayer)
+			if (LastPosPlayer)
 			{
 				PlayerComp.IniGamePos = LastPosPlayer.position;
 			}
@@ -253,7 +253,7 @@ public class TriggerCinematic : MonoBehaviour
 						SpeedAnimation(PlayerCinematics.KinematicSpeed);
 					}
 				}
-				if ((bool)(UnityEngine.Object)AnimTo)
+				if (AnimTo)
 				{
 					// Called on every stay frame, so the sound and animation are asked to play
 					// each frame while the player is inside.
