@@ -191,20 +191,20 @@ public class TriggerCinematic : MonoBehaviour
 		animation.Play();
 			if (SecuenceAutoPlay)
 			{
-				int num = 0;
+				int i = 0;
 				Component[] componentsInChildren = transform.GetComponentsInChildren(typeof(EntityKinematic));
 				int length = componentsInChildren.Length;
-				while (num < length)
+				while (i < length)
 				{
-					if (((EntityKinematic)componentsInChildren[num]).IfSee)
+					if (((EntityKinematic)componentsInChildren[i]).IfSee)
 					{
-						((EntityKinematic)componentsInChildren[num]).HiddeWork(true);
+						((EntityKinematic)componentsInChildren[i]).HiddeWork(true);
 					}
-					if (((EntityKinematic)componentsInChildren[num]).IfUseAnimation)
+					if (((EntityKinematic)componentsInChildren[i]).IfUseAnimation)
 					{
-						((EntityKinematic)componentsInChildren[num]).UseAnimationWork();
+						((EntityKinematic)componentsInChildren[i]).UseAnimationWork();
 					}
-					num++;
+					i++;
 				}
 		}
 	}
@@ -230,13 +230,13 @@ public class TriggerCinematic : MonoBehaviour
 					}
 					else if (PlayerCinematics.FailKinematic)
 					{
-						int num = 0;
+						int i = 0;
 						Component[] componentsInChildren = transform.GetComponentsInChildren(typeof(EntityKinematic));
 						int length = componentsInChildren.Length;
-						while (num < length)
+						while (i < length)
 						{
-							((EntityKinematic)componentsInChildren[num]).Restart();
-							num++;
+							((EntityKinematic)componentsInChildren[i]).Restart();
+							i++;
 						}
 					}
 					else if (PlayerComp.BegginKinematic)
@@ -310,16 +310,16 @@ public class TriggerCinematic : MonoBehaviour
 
 	public virtual void SpeedAnimation(float Speed)
 	{
-		int num = 0;
+		int i = 0;
 		Component[] componentsInChildren = transform.GetComponentsInChildren(typeof(EntityKinematic));
 		int length = componentsInChildren.Length;
-		while (num < length)
+		while (i < length)
 		{
-			if (((EntityKinematic)componentsInChildren[num]).IfUseAnimation)
+			if (((EntityKinematic)componentsInChildren[i]).IfUseAnimation)
 			{
-				((EntityKinematic)componentsInChildren[num]).UseAnimationSpeedWork(Speed);
+				((EntityKinematic)componentsInChildren[i]).UseAnimationSpeedWork(Speed);
 			}
-			num++;
+			i++;
 		}
 	}
 
@@ -367,13 +367,13 @@ public class TriggerCinematic : MonoBehaviour
 			if (!PlayerCinematics.FailKinematic)
 			{
 				collider.enabled = false;
-				int num = 0;
+				int i = 0;
 				Component[] componentsInChildren = transform.GetComponentsInChildren(typeof(EntityKinematic));
 				int length = componentsInChildren.Length;
-				while (num < length)
+				while (i < length)
 				{
-					StartCoroutine(((EntityKinematic)componentsInChildren[num]).IsOkKinematic());
-					num++;
+					StartCoroutine(((EntityKinematic)componentsInChildren[i]).IsOkKinematic());
+					i++;
 				}
 			}
 			break;
