@@ -254,11 +254,9 @@ public class EntityFightSys : MonoBehaviour {
 		else if(To.IDown){
 			CurrentAttackAnim = "FightDown";
 			
-			float[] TempFloatArray = new float[]{
+			MakeParticle = new float[]{
 				0.1f, 0.1f
 			};
-			
-			MakeParticle = TempFloatArray;
 		}
 		else {
 			
@@ -282,8 +280,7 @@ public class EntityFightSys : MonoBehaviour {
 			if(To.IDown){
 				CurrentAttackAnim = "FightDown";
 				// A downed player gets the "FightDown" clip with two hits at the same 0.1 s mark.
-				float[] TempFloatArray = new float[]{0.1f, 0.1f};
-				MakeParticle = TempFloatArray;
+				MakeParticle = new float[]{0.1f, 0.1f};
 				IfPlayerDown = true;
 				AttackPlayerDown = true;
 			}
