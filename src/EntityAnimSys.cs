@@ -237,8 +237,8 @@ public class EntityAnimSys : MonoBehaviour
 				// Pushes the entity backwards at 30 units per second until FlyTime is reached.
 				if(Anim[TypeAnimTo].time < FlyTime)
 				{
-					Vector3 forward = transform.TransformDirection(-Vector3.forward);
-					Nav.Move (forward * 30 * Time.deltaTime);
+					Vector3 backward = transform.TransformDirection(-Vector3.forward);
+					Nav.Move (backward * 30 * Time.deltaTime);
 					
 				}
 				if(Anim[TypeAnimTo].time >= Anim[TypeAnimTo].length)
@@ -297,10 +297,10 @@ public class EntityAnimSys : MonoBehaviour
 			AnimState(TypeAnimTo);
 			if(Anim[TypeAnimTo].time < FlyTime)
 			{
-				Vector3 forward = transform.TransformDirection(-Vector3.forward);
+				Vector3 backward = transform.TransformDirection(-Vector3.forward);
 				
 				if(EntityCompMain.IfSeeMe)
-					Nav.Move (forward * 30 * Time.deltaTime);
+					Nav.Move (backward * 30 * Time.deltaTime);
 				
 			}
 			if(Anim[TypeAnimTo].time >= Anim[TypeAnimTo].length)
