@@ -4,18 +4,13 @@ using UnityEngine;
 [Serializable]
 public class Crater : MonoBehaviour
 {
-	public float CraterDepth;
+	public float CraterDepth = 0.1f;
 
 	private bool IsExplo;
 
 	public EntityExplo MyBase;
 
 	public LayerMask AccepMask;
-
-	public Crater()
-	{
-		CraterDepth = 0.1f;
-	}
 
 	/// <summary>
 	/// Casts up to 40 units along local down; on a hit the crater is tilted to the surface normal
