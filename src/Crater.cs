@@ -37,9 +37,9 @@ public class Crater : MonoBehaviour
 	public virtual void Update()
 	{
 		Performance();
-		if ((bool)(UnityEngine.Object)MyBase)
+		if (MyBase)
 		{
-			if ((bool)(UnityEngine.Object)MyBase)
+			if (MyBase)
 			{
 				switch (MyBase.MyType)
 				{
@@ -74,7 +74,7 @@ public class Crater : MonoBehaviour
 		float num = Vector3.Angle(to, from2);
 		if (!(num < Camera.main.fieldOfView))
 		{
-			if ((bool)(UnityEngine.Object)MyBase)
+			if (MyBase)
 			{
 				switch (MyBase.MyType)
 				{
