@@ -25,9 +25,8 @@ public class Crater : MonoBehaviour
 			Debug.DrawRay(transform.position, direction * raycastHit.distance, Color.green);
 			transform.localRotation = UnityEngine.Quaternion.FromToRotation(Vector3.up, raycastHit.normal);
 			transform.position = raycastHit.point;
-			float y = transform.position.y + CraterDepth;
 			Vector3 position = transform.position;
-			position.y = y;
+			position.y = transform.position.y + CraterDepth;
 			transform.position = position;
 		}
 		// Set even when the ray misses, so one-shot types do not keep raycasting every frame.
@@ -68,11 +67,10 @@ public class Crater : MonoBehaviour
 	{
 		Vector3 from = Camera.main.transform.TransformDirection(Vector3.forward);
 		Vector3 to = transform.position - Camera.main.transform.position;
-		Vector3 from2 = from;
 		// Angle between the camera's forward direction and the crater is compared against the
 		// vertical field of view, so anything at or beyond that angle counts as off-screen.
-		float num = Vector3.Angle(to, from2);
-		if (!(num < Camera.main.fieldOfView))
+		float angle = Vector3.Angle(to, from);
+		if (!(angle < Camera.main.fieldOfView))
 		{
 			if (MyBase)
 			{
