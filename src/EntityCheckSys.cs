@@ -83,7 +83,6 @@ public class EntityCheckSys : MonoBehaviour
     public virtual IEnumerator CheckPlayer(EntityMove  Target)
     {
 	
-		var y = true;
 		if(StartChecking)
 		{
 			// Measured to the target's position, not to the ray hit point.
@@ -93,8 +92,7 @@ public class EntityCheckSys : MonoBehaviour
 			var targetDir = (Target.EnemyTarget.position - transform.position).normalized;
 			
 			//DEFINIMOS LOS ANGULOS
-			var FrontAngle = Front;
-			var NewAnguloVision = Vector3.Angle(targetDir, FrontAngle);
+			var NewAnguloVision = Vector3.Angle(targetDir, Front);
 			
 			//DIBUJAMOS LAS RAYA PARA EL angulo DE VISION
 			Debug.DrawRay(transform.position, Front * DistanceVisionOf, Color.red);
@@ -142,8 +140,7 @@ public class EntityCheckSys : MonoBehaviour
 				// playerMinAngleVision (45) counts as front and above playerMaxAngleVision (160)
 				// counts as behind; between the two, both flags are false.
 				var EnemyDir = (transform.position - EnemyTargetDir.position).normalized;
-				var EnemyFrontAngle = EnemyFront;
-				var EnemyAngleVision = Vector3.Angle(EnemyDir, EnemyFrontAngle);
+				var EnemyAngleVision = Vector3.Angle(EnemyDir, EnemyFront);
 				
 				if(EnemyAngleVision < playerMinAngleVision)
 				{
@@ -171,7 +168,7 @@ public class EntityCheckSys : MonoBehaviour
 			}
             // Every enemy in the alerted group picks up the alert, even without line of sight, and
             // widens its range to DistanceVisionAlert.
-            if (GlobalStatics.Alert == y)
+            if (GlobalStatics.Alert)
             {
                 if (GlobalStatics.CurrentAlertGroup == Target.Group)
                 {
