@@ -92,9 +92,8 @@ public class EntityPlayerShoot : MonoBehaviour {
 			// Int overloads exclude the max, so the scale is 3 or 4 and the spin is 0 to 359
 			// degrees.
 			FlashGun.localScale = Vector3.one * Random.Range(3, 5);
-			float FlashGunRot = Random.Range(0, 360);
 			Vector3 FlashGunRotEu = FlashGun.eulerAngles;
-			FlashGunRotEu.z = FlashGunRot;
+			FlashGunRotEu.z = Random.Range(0, 360);
 			FlashGun.eulerAngles = FlashGunRotEu;
 		}
 		
