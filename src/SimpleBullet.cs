@@ -147,26 +147,26 @@ public class SimpleBullet : MonoBehaviour {
 			     }
 			     
 			     if(hit.collider.tag == "LifeBox"){
-			     	EntityBoxLife tempObj=(EntityBoxLife)hit.collider.GetComponent(typeof(EntityBoxLife));
+			     	EntityBoxLife lifeBox=(EntityBoxLife)hit.collider.GetComponent(typeof(EntityBoxLife));
 			     	
-			     	if(tempObj.IfHuman){
-			     		tempObj.AddHitMeByGun(EnemyHitBullet);
+			     	if(lifeBox.IfHuman){
+			     		lifeBox.AddHitMeByGun(EnemyHitBullet);
 			     		
 			     		// Boxes take 15x power, so PowerBullet 0.1 deals 1.5.
-			     		tempObj.ApplyDamage(PowerBullet*15);
+			     		lifeBox.ApplyDamage(PowerBullet*15);
 			     	}else{
-			     		 tempObj.ObjShake();
-			     		 tempObj.ApplyDamage(PowerBullet*15);
+			     		 lifeBox.ObjShake();
+			     		 lifeBox.ApplyDamage(PowerBullet*15);
 			     		 // A box at exactly zero life is not destroyed.
-			     		 if(tempObj.Life<0)tempObj.ReallyDestroyMe();
+			     		 if(lifeBox.Life<0)lifeBox.ReallyDestroyMe();
 			     	}
 			     	
 			     }
 			     
 			     if(hit.collider.tag == "CanExplo"){
-			     	EntityExploHit tempObj=(EntityExploHit)hit.collider.GetComponent(typeof(EntityExploHit));
+			     	EntityExploHit exploHit=(EntityExploHit)hit.collider.GetComponent(typeof(EntityExploHit));
 			     	// Explosives get 4x power, so 0.1 adds 0.4 hurt.
-			     	tempObj.AddHurt(PowerBullet*4);
+			     	exploHit.AddHurt(PowerBullet*4);
 			     	 
 			     }
 			     
