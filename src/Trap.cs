@@ -67,10 +67,10 @@ public class Trap : MonoBehaviour {
 	public void OnTriggerExit ( Collider other  ){
 		if(Explo){
 			if(other.gameObject.tag=="Player"){
-				PlayerCharacter tempObj=(PlayerCharacter)other.GetComponent(typeof(PlayerCharacter));
-				tempObj.TempCurrentAnim=AnimPlay;
-				tempObj.IsHitMe=true;
-				tempObj.MyGUI.HealthValue-=Power;
+				PlayerCharacter player=(PlayerCharacter)other.GetComponent(typeof(PlayerCharacter));
+				player.TempCurrentAnim=AnimPlay;
+				player.IsHitMe=true;
+				player.MyGUI.HealthValue-=Power;
 				
 				
 					StartCoroutine(Explosion());
