@@ -36,31 +36,29 @@ public class RainManager : MonoBehaviour {
 		// This replaces the inspector value. The search includes this object itself, so the drops
 		// used are this object's own children.
 		RainBox=(Transform)(GetComponentInChildren(typeof(Transform)));
-		Vector3 temp;
+		Vector3 oldPos;
 		foreach(Transform Obj in RainBox){
-			temp=Obj.position;
-			Obj.position=new Vector3(Random.Range(temp.x-3,temp.x+3),Random.Range(MinPosY,MaxPosY),Random.Range(temp.z-3,temp.z+3));
+			oldPos=Obj.position;
+			Obj.position=new Vector3(Random.Range(oldPos.x-3,oldPos.x+3),Random.Range(MinPosY,MaxPosY),Random.Range(oldPos.z-3,oldPos.z+3));
 		}
 	
 	}
 	
 	public void Update (){
-		Vector3 temp;
+		Vector3 oldPos;
 		foreach(Transform Obj in RainBox){
 			// A drop below MaxPosY is rescattered between MinPosY and twice MinPosY and turned
 			// SpeedRain degrees. Otherwise it falls SpeedRain units per second.
 			if(Obj.position.y<MaxPosY){
-				temp=Obj.position;
-				Obj.position=new Vector3(Random.Range(temp.x-3,temp.x+3),Random.Range(MinPosY,MinPosY*2),Random.Range(temp.z-3,temp.z+3));
-				float temp2 = Obj.eulerAngles.y + SpeedRain;
-				Vector3 temp3 = Obj.eulerAngles;
-				temp3.y = temp2;
-				Obj.eulerAngles=temp3;
+				oldPos=Obj.position;
+				Obj.position=new Vector3(Random.Range(oldPos.x-3,oldPos.x+3),Random.Range(MinPosY,MinPosY*2),Random.Range(oldPos.z-3,oldPos.z+3));
+				Vector3 angles = Obj.eulerAngles;
+				angles.y = Obj.eulerAngles.y + SpeedRain;
+				Obj.eulerAngles=angles;
 			}else{
-				float temp2 = Obj.position.y - Time.deltaTime * SpeedRain;
-				Vector3 temp3= Obj.position;
-				temp3.y = temp2;
-				Obj.position=temp3;
+				Vector3 pos= Obj.position;
+				pos.y = Obj.position.y - Time.deltaTime * SpeedRain;
+				Obj.position=pos;
 			}
 		}
 		
