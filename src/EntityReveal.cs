@@ -28,15 +28,13 @@ public class EntityReveal : MonoBehaviour {
 	{
 		if(UseRigidBody)
 		{
-		Component[] getComponent;
-		getComponent=null;
-		getComponent=this.GetComponentsInChildren(typeof(Rigidbody));
+		Component[] bodies=this.GetComponentsInChildren(typeof(Rigidbody));
 		// The pushes run along each body's own back axis, scaled by 100.
 		Vector3 PlayerForce=(this.transform.position-PlayerTarget.position).normalized;
-		foreach(Component prefab in getComponent)
+		foreach(Component body in bodies)
 		{
-		(prefab as Rigidbody).isKinematic=false;
-		(prefab as Rigidbody).AddRelativeForce( -Vector3.forward*100*ForceApply);
+		(body as Rigidbody).isKinematic=false;
+		(body as Rigidbody).AddRelativeForce( -Vector3.forward*100*ForceApply);
 		}
 		}
 	}
@@ -46,9 +44,9 @@ public class EntityReveal : MonoBehaviour {
 		{
 		// The direct children, hidden ones included; the trigger itself stays on, so the player's
 		// exit can show them again.
-		foreach(Transform prefab in transform)
+		foreach(Transform child in transform)
 		{
-		prefab.gameObject.SetActive(ShowHide);
+		child.gameObject.SetActive(ShowHide);
 		}
 		}
 	}
