@@ -22,7 +22,7 @@ public class DebugGetFullItems : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (!(bool)(UnityEngine.Object)GUIGet)
+		if (!GUIGet)
 		{
 			GUIGet = (GuiHud)GameObject.FindWithTag("HUDGUI").GetComponent(typeof(GuiHud));
 		}

@@ -13,7 +13,7 @@ public class EntityActiveDialos : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (!(bool)(UnityEngine.Object)GUIGet)
+		if (!GUIGet)
 		{
 			GUIGet = (GuiHud)GameObject.FindWithTag("HUDGUI").GetComponent(typeof(GuiHud));
 		}
