@@ -6,15 +6,9 @@ public class P_Sounds
 
 	public AudioSource ASource;
 	public AudioClip AClip;
-	public float AFrec;
-	private float lastPlayTime;
+	public float AFrec = 2;
+	private float lastPlayTime = -1;
 	
-	
-	public P_Sounds()
-	{
-		AFrec=2;
-		lastPlayTime =-1;
-	}
 	
 	public virtual void PlaySound()
 	{

@@ -5,15 +5,9 @@ public class P_SoundsFrec
 {
 	
 	public AudioClip AClip;
-	public float AFrec;
-	private float lastPlayTime;
+	public float AFrec = 2;
+	private float lastPlayTime = -1;
 	
-	
-	public P_SoundsFrec()
-	{
-		AFrec=2;
-		lastPlayTime =-1;
-	}
 	
 	public virtual void PlaySound(AudioSource ASource)
 	{
