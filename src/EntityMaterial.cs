@@ -37,9 +37,8 @@ public class EntityMaterial : MonoBehaviour {
 			ObjRender.material = ToMaterial;
 			// Offset by 0.2 so the swapped material never goes fully transparent: alpha 0 gives
 			// 0.2.
-			var DaColor = alpha + 0.2f;
 			var TheColor = ToMaterial.color;
-			TheColor.a = DaColor;
+			TheColor.a = alpha + 0.2f;
 			ToMaterial.color = TheColor;
 		}
 		else {
@@ -50,9 +49,8 @@ public class EntityMaterial : MonoBehaviour {
 			} else {
 				ObjRender.material = ToMaterial;
 				// alpha - 0.5 keeps the fading-back material at or below 0.5 opacity.
-				var DaColor = alpha - 0.5f;
 				var TheColor = ToMaterial.color;
-				TheColor.a = DaColor;
+				TheColor.a = alpha - 0.5f;
 				ToMaterial.color = TheColor;
 				}
 		}
