@@ -22,9 +22,8 @@ public class EntitySimpleCheckSys : MonoBehaviour {
 		DistancePlayer = Vector3.Distance( Target.position, transform.position);	
 		if (FeelEnemy)
 		{
-			Vector3 direction =  EnemyTargetDir.TransformDirection(Vector3.forward);
+			Vector3 forward =  EnemyTargetDir.TransformDirection(Vector3.forward);
 			Vector3 targetDirection = ( transform.position - EnemyTargetDir.position ).normalized;
-			Vector3 forward = direction;
 			float angle = Vector3.Angle(targetDirection, forward);	
 			// The angle runs 0 to 180. With the defaults, under 45 counts as front and over 155 as
 			// back. Between them, both flags are false.

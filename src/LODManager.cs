@@ -30,9 +30,8 @@ public class LODManager : MonoBehaviour {
 	}
 	
 	public virtual void Performance (Transform ObjTo) {
-		Vector3 direction =  Camera.main.transform.TransformDirection(Vector3.forward);
+		Vector3 forward =  Camera.main.transform.TransformDirection(Vector3.forward);
 		Vector3 targetDirection = ( ObjTo.transform.position - Camera.main.transform.position );
-		Vector3 forward = direction;
 		float angle = Vector3.Angle(targetDirection, forward);	
 		float distObj = Vector3.Distance(Camera.main.transform.position, ObjTo.transform.position);
 		// Children under MinDistShow are always shown and those past MaxDistShow always hidden. In
