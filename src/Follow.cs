@@ -41,17 +41,17 @@ public class Follow : MonoBehaviour {
 	}
 	
 	public virtual int WalkableMaskFromNames (){
-		int m=0;
+		int mask=0;
 		// An empty list means all areas (-1). Unknown names are skipped, so a list of only unknown
 		// names gives 0.
 		if (layerNames.Length == 0)
 				return -1;
-			foreach (string s in layerNames)
+			foreach (string layerName in layerNames)
 			{
-				int i = NavMesh.GetNavMeshLayerFromName(s);
-				if (i >= 0)
-					m |= 1 << i;
+				int layer = NavMesh.GetNavMeshLayerFromName(layerName);
+				if (layer >= 0)
+					mask |= 1 << layer;
 			}
-			return m;
+			return mask;
 	}
 }
