@@ -9,15 +9,15 @@ public class EntityPlayAnimation : MonoBehaviour {
 	public GameObject[] HideElements; // this elements will be hiding after OnTriggerEnter
 	public float TimeToUse=5; // the time between start animation and use showing elements.
 	/// <summary>
-	/// Sets the active state of every object in ObjTo to HideFlag after TimeToUse seconds.
+	/// Sets the active state of every object in ObjTo to ShowFlag after TimeToUse seconds.
 	/// </summary>
-	public IEnumerator HiddeSomeElements(GameObject[] ObjTo,bool HideFlag)
+	public IEnumerator HiddeSomeElements(GameObject[] ObjTo,bool ShowFlag)
 	{
 		yield return new WaitForSeconds(TimeToUse);
 		if(ObjTo.Length>0)
 		{
 		for(int i = 0;i<ObjTo.Length;i++)
-		ObjTo[i].SetActive(HideFlag);
+		ObjTo[i].SetActive(ShowFlag);
 		}
 	}
 	public void OnTriggerEnter(Collider other)
