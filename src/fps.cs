@@ -34,8 +34,7 @@ public class fps  : MonoBehaviour {
         {
             // display two fractional digits (f2 format)
             float fps = accum/frames;
-            string format = System.String.Format("{0:F2}",fps);
-            guiText.text = "" + format;
+            guiText.text = "" + System.String.Format("{0:F2}",fps);
             // Any overshoot past the interval is discarded, not carried into the next interval.
             timeleft = updateInterval;
             accum = 0.0F;
