@@ -317,6 +317,8 @@ public virtual void Start ()
 	}
 	
 	
+	// This is the length of the ground probe, from the controller centre to just past
+	// its bottom. For example, height 2 and radius 0.5 give 1 + 0.5 = 1.5.
 	rayDistance = controller.height * .5f + controller.radius;
 	slideLimit = controller.slopeLimit - .1f;
 	jumpTimer = antiBunnyHopFactor;
@@ -1417,8 +1419,6 @@ public virtual void PersoRotate ()
 		{
 			if (TempEnemyTar.tag == "Enemy")
 			{
-				// This is the length of the ground probe, from the controller centre to just past
-				// its bottom. For example, height 2 and radius 0.5 give 1 + 0.5 = 1.5.
 				if (DistanceEnemy > MinAttackDist * 2
 					|| EM.PlayerAnimate.PlayerHurt
 					|| EM.PlayerHealth.IDeath
