@@ -89,8 +89,4 @@ public class Crater : MonoBehaviour
 			IsExplo = false;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

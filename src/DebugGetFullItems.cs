@@ -36,8 +36,4 @@ public class DebugGetFullItems : MonoBehaviour
 		{
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

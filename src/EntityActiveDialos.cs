@@ -42,8 +42,4 @@ public class EntityActiveDialos : MonoBehaviour
 		yield return new WaitForSeconds(0.05f);
 		gameObject.SetActive(false);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -591,9 +591,5 @@ public class EntityBoxLife : MonoBehaviour {
 			Anim[HitClipName].wrapMode = WrapMode.ClampForever;
 		}	
 	}
-	
-	// Main
-	public virtual void Main(){
-	}
 
 }

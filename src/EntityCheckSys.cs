@@ -180,6 +180,4 @@ public class EntityCheckSys : MonoBehaviour
 		yield return new WaitForSeconds (0.1F);
 		StartChecking = true;
 	}
-	
-	public virtual void Main(){}
 }

@@ -280,5 +280,4 @@ public class EntityExplo : MonoBehaviour
         	}
 		}
 	}
-	public virtual void Main(){}
 }

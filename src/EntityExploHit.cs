@@ -19,6 +19,4 @@ public class EntityExploHit : MonoBehaviour
 		DadExplo.IsExploByOther = true;
 		StartCoroutine(DadExplo.ExploNow());	
 	}
-
-    public virtual void Main() { }
 }

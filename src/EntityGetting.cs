@@ -765,8 +765,4 @@ public class EntityGetting : MonoBehaviour
         yield return new WaitForSeconds(3);
         this.gameObject.SetActive(false);
     }
-    
-    public virtual void  Main()
-    {
-    }
 }

@@ -74,8 +74,4 @@ public class EntityHealth : MonoBehaviour
         
         
     }
-    
-    public virtual void  Main()
-    {
-    }
 }

@@ -22,8 +22,4 @@ public class EntityHiddeAfter : MonoBehaviour
 		yield return new WaitForSeconds(0.4f);//wait seconds
 		this.gameObject.SetActive(false);//to hidde
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -31,8 +31,4 @@ public class EntityHiddeMultiple : MonoBehaviour
 		
 		
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

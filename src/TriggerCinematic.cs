@@ -390,8 +390,4 @@ public class TriggerCinematic : MonoBehaviour
 			break;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }
