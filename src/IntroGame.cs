@@ -17,7 +17,7 @@ public class IntroGame : MonoBehaviour{
     private bool IsTheLast = false;
 
     void Start(){
-        // A value of -1 keeps the screen from sleeping during the intro.
+        // Keeps the screen from sleeping during the intro.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // Both branches pick the same mode, so only the height decides: 800 or more gives
