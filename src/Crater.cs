@@ -26,7 +26,7 @@ public class Crater : MonoBehaviour
 			transform.localRotation = UnityEngine.Quaternion.FromToRotation(Vector3.up, raycastHit.normal);
 			transform.position = raycastHit.point;
 			Vector3 position = transform.position;
-			position.y = transform.position.y + CraterDepth;
+			position.y += CraterDepth;
 			transform.position = position;
 		}
 		// Set even when the ray misses, so one-shot types do not keep raycasting every frame.

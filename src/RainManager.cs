@@ -53,11 +53,11 @@ public class RainManager : MonoBehaviour {
 				oldPos=Obj.position;
 				Obj.position=new Vector3(Random.Range(oldPos.x-3,oldPos.x+3),Random.Range(MinPosY,MinPosY*2),Random.Range(oldPos.z-3,oldPos.z+3));
 				Vector3 angles = Obj.eulerAngles;
-				angles.y = Obj.eulerAngles.y + SpeedRain;
+				angles.y += SpeedRain;
 				Obj.eulerAngles=angles;
 			}else{
 				Vector3 pos= Obj.position;
-				pos.y = Obj.position.y - Time.deltaTime * SpeedRain;
+				pos.y -= Time.deltaTime * SpeedRain;
 				Obj.position=pos;
 			}
 		}
